@@ -49,14 +49,16 @@ namespace UnityEngine
             foreach (var b in Components.OfType<MonoBehaviour>().ToList()) b.RunAwake();
         }
 
-        public T GetComponent<T>() where T : Component
+        public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+
+        public Component GetComponent(Type type)
         {
-            return Components.OfType<T>().FirstOrDefault(c => !c.destroyed);
+            return Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!Components.Any(c => r.type.IsInstanceOfType(c))) AddComponent(r.type);

@@ -26,7 +26,8 @@ namespace UnityEngine
         internal void Step()
         {
             if (done || !ready()) return;
-            if (!routine.MoveNext()) { done = true; return; }
+            try { if (!routine.MoveNext()) { done = true; return; } }
+            catch (Exception e) { Debug.LogError(e); done = true; return; }
             var wait = routine.Current;
             float now = Time.timeSinceLevelLoad;
             if (wait is WaitForSeconds w) ready = () => Time.timeSinceLevelLoad >= now + w.seconds;
