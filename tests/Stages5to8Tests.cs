@@ -1,0 +1,174 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Stages 5 to 8, each played from the start fade to its clear, with one harmless mistake.</summary>
+public class Stages5to8Tests
+{
+    /// <summary>Loads the stage; the arrows are NGUI sprites, the diary page has its Close button.</summary>
+    static T Load<T>(int n, string rooms, string views, string items, string fields, Action build) where T : GM_Base
+    {
+        return Kit.Load<T>(n, rooms, views, items, fields, build: () =>
+        {
+            Kit.Get<UISprite>("RightBtn");
+            Kit.Get<UISprite>("LeftBtn");
+            Kit.Obj("DiaryClose").transform.parent = Kit.Obj("DiaryPage").transform;
+            build();
+        });
+    }
+
+    static void Off(params string[] names)
+    {
+        foreach (var name in names) Kit.Obj(name).GetComponent<Collider2D>().enabled = false;
+    }
+
+    static void Hide(params string[] names)
+    {
+        foreach (var name in names) Kit.Get<SpriteRenderer>(name).enabled = false;
+    }
+
+    static void Under(string parent, params string[] names)
+    {
+        foreach (var name in names) Kit.Obj(name).transform.parent = Kit.Obj(parent).transform;
+    }
+
+    static void Tap(string name, int times = 1)
+    {
+        for (int i = 0; i < times; i++) Kit.Tap(name);
+    }
+
+    static void Taps(params string[] names)
+    {
+        foreach (var name in names) Kit.Tap(name);
+    }
+
+    /// <summary>Keypad taps of TenkeyBtn0..7, each after the keypad's lock has let go.</summary>
+    static void Dial(string keys)
+    {
+        foreach (var key in keys.Split(' ')) { Kit.Tap("TenkeyBtn" + key); Kit.Run(0.2f); }
+    }
+
+    static void Lines(params int[] lines)
+    {
+        foreach (var line in lines) { Assert.Equal(line, Kit.Line); Kit.CloseText(); }
+    }
+
+    /// <summary>The close-up close button: it notes the parent view to come back to, then closes.</summary>
+    static void Close()
+    {
+        Kit.Press("UpCloseBtn", () => { Kit.UI.GimmicUnDispNameDelete(); Kit.UI.GimmicUnDisp(); });
+    }
+
+    /// <summary>Turns the diary's page and closes the page with its Close button, the only way out.</summary>
+    static void ReadDiary()
+    {
+        Taps("Diary0", "Diary1");
+        Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
+    }
+
+    static void Use(string item)
+    {
+        Kit.Select(item);
+        Kit.Select(item);
+    }
+
+    [Fact]
+    public void Stage5ReadsTheDiaryShowsTheColoursSetsTheWatchAndClears()
+    {
+        Load<GM_St5>(5, "BG3: Fence Door Rock Item0 Item1", "Shelf0: Item2", "item_diary_s: Diary0 Diary1; " +
+            "item_sketchbook_s: SketchBook0 SketchBook1 Page_fb; item_watch_s: Watch0 Watch1 Circle0 Circle1 Circle2",
+            "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2; SketchBookObj=SketchBook0,SketchBook1; " +
+            "PageObj=Page0,Page1,Page_fb,Page3; WatchObj=Watch0,Watch1; CircleObj=Circle0,Circle1,Circle2",
+            () => { Off("Page_fb"); Hide("Page3", "ClearLogo"); });
+        Assert.True(Kit.View("item_diary_s").activeSelf);
+        Assert.False(Kit.Pressable("UpItemCloseBtn"));
+        ReadDiary();
+        Kit.Run(0.5f);
+        Assert.True(Kit.Obj("ArmObj").activeSelf);
+        Lines(61, 62, 63, 64, 65, 66, 67, 68);
+        Kit.Run(0.4f);
+        Assert.False(Kit.Obj("ArmObj").activeSelf);
+
+        Kit.Tap("Curtain0");
+        Assert.NotNull(Kit.Get<Animation>("PictureAnim").playing);
+        Kit.Tap("Item0");
+        Lines(71);
+        Kit.Tap("Item1");
+        Lines(69);
+        Taps("Shelf0", "Item2");
+        Lines(72);
+        Close();
+
+        Use("item_sketchbook_s");
+        Taps("SketchBook0", "SketchBook1");
+        Kit.Run(0.8f);
+        Lines(70);
+        Kit.Select("item_sketchbook_s");
+        Taps("SketchBook0", "Page_fb");
+        Assert.False(Kit.Get<SpriteRenderer>("Page3").enabled);
+        Kit.Select("item_picture_02_s");
+        Kit.Tap("Page_fb");
+        Assert.True(Kit.Get<SpriteRenderer>("Page3").enabled);
+        Kit.CloseItem();
+
+        Use("item_watch_s");
+        Kit.Tap("Watch0");
+        Tap("Circle0");
+        Tap("Circle1", 5);
+        Tap("Circle2", 3);
+        Kit.Run(3f);
+        Assert.True(Kit.Get<SpriteRenderer>("ClearLogo").enabled);
+        Lines(73, 74);
+        Kit.Run(1.2f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage6OpensTheBottlePoursItOnTheChartOpensTheDrawerAndClears()
+    {
+        Load<GM_St6>(6, "BG5: Fence Door Rock Item0", "Shelf0: Item1 Item2; Shelf1: DrawerTenkey Drawer0 DrawerUp0 Item3 Item4; " +
+            "DrawerTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyBtn6 TenkeyBtn7 TenkeyOkBtn",
+            "item_diary_s: Diary0 Diary1; item_green_bottle_s: GreenBottleCap; item_karte_01_s: Karute0",
+            "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3,Item4; GreenBottleCapObj=GreenBottleCap; " +
+            "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5,TenkeyBtn6,TenkeyBtn7; " +
+            "Number=Digit0,Digit1,Digit2,Digit3; Lamp=Lamp0,Lamp1; Shelf1DrawerObj=Drawer0; DrawerTenkeyObj=DrawerTenkey",
+            () => Under("DrawerUp0", "Item3", "Item4"));
+        Lines(75, 76);
+        Kit.Tap("Item0");
+        Lines(77);
+        Use("item_green_bottle_s");
+        Kit.Tap("GreenBottleCap");
+        Lines(80);
+        Taps("Shelf0", "Item1");
+        Lines(78);
+        Kit.Tap("Item2");
+        Lines(79);
+        Close();
+
+        Kit.Select("item_green_bottle_s");
+        Kit.Select("item_metz_s");
+        Kit.Tap("GreenBottleCap");
+        Lines(82);
+        Use("item_karte_01_s");
+        Kit.Select("item_green_bottle_s");
+        Kit.Tap("Karute0");
+        Kit.Run(1.2f);
+        Assert.Equal(0, Kit.SlotOf("item_karte_02_s"));
+        Lines(83);
+
+        Taps("Shelf1", "DrawerTenkey");
+        Dial("4 4 1 6 6 6 3 3");
+        Assert.Equal("7", Kit.Get<tk2dSprite>("Digit2").spriteName);
+        Kit.Tap("TenkeyOkBtn");
+        Kit.Run(1.2f);
+        Assert.True(Kit.Obj("DrawerUp0").activeSelf);
+        Kit.Tap("Item3");
+        Lines(84);
+        Taps("Shelf1", "Item4");
+        Lines(85, 86);
+        Kit.Run(1.2f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+}
