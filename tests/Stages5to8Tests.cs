@@ -171,4 +171,128 @@ public class Stages5to8Tests
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void Stage7FindsTheMemoOpensTheWoodBoxGluesTheHandleOnTheDeskAndClears()
+    {
+        Load<GM_St7>(7, "BG3: Fence Door Rock Item0", "Shelf2: ShelfSlider Item1; Shelf3: WoodBox; " +
+            "WoodBox: WoodBoxTenkey WoodBoxUp Item2; WoodBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyOkBtn; " +
+            "Desk: DeskUp0 DeskUp1 DeskUp2 DeskUpCollider0 DeskUpCollider1 DeskHundleCollider Item3",
+            "item_diary_s: Diary0 Diary1; item_desk_hundle_s: Bond0 Bond1",
+            "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3; WoodBoxTenkeyObj=WoodBoxTenkey; " +
+            "WoodBoxUpObj=WoodBoxUp; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3; Number=Digit0,Digit1,Digit2,Digit3; " +
+            "Lamp=Lamp0,Lamp1; BondObj=Bond0,Bond1; DeskHundleColliderObj=DeskHundleCollider; DeskHundleObj=DeskHundle",
+            () =>
+            {
+                Off("Item1", "Item3", "DeskUpCollider0");
+                Hide("Bond0", "Bond1", "DeskHundle");
+                Under("WoodBoxUp", "Item2");
+                Kit.Obj("WoodBoxUp").SetActive(false);
+            });
+        Lines(87, 88, 89, 90, 91, 92, 93);
+        Kit.Tap("Item0");
+        Lines(94);
+        Taps("Desk", "DeskHundleCollider");
+        Lines(98);
+        Taps("Shelf2", "ShelfSlider");
+        Kit.Run(0.6f);
+        Kit.Tap("ShelfSlider");
+        Kit.Run(0.6f);
+        Kit.Tap("Item1");
+        Lines(95);
+        Close();
+
+        Taps("Shelf3", "WoodBox", "WoodBoxTenkey");
+        Dial("0 0 0 1 1 1 2 2 2 2 2 3 3");
+        Kit.Tap("TenkeyOkBtn");
+        Kit.Run(1.2f);
+        Kit.Tap("Item2");
+        Lines(97);
+        Close();
+        Close();
+        Close();
+
+        foreach (var bond in new[] { "Bond0", "Bond1" })
+        {
+            Use("item_desk_hundle_s");
+            Kit.Select("item_bond_s");
+            Kit.Tap(bond);
+            Lines(100);
+        }
+        Assert.Equal(-1, Kit.SlotOf("item_bond_s"));
+        Kit.Tap("Desk");
+        Kit.Select("item_desk_hundle_s");
+        Taps("DeskHundleCollider", "DeskUpCollider0", "Item3");
+        Lines(101, 102);
+        Kit.Run(1.2f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage8ReadsTheDiaryOpensTheToolBoxMendsThePlierCutsTheFenceAndClears()
+    {
+        Load<GM_St8>(8, "BG3: Fence Door Rock", "Cabinet: CabinetUp0 CabinetUp1 Item0; Shelf0: Item1; " +
+            "ToolBox: ToolBoxUp0 ToolBoxUp1 ToolBoxTenkey Item2 Item3; ToolBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 " +
+            "TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyBtn6 TenkeyBtn7 TenkeyOkBtn", "item_diary_s: Diary0 Diary1; " +
+            "item_calculator_s: Calculator; item_plier_l_s: Plier_L; item_plier_r_s: Plier_R; item_plier_s: Nail_Plier",
+            "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3; HoleObj=Hole0,Hole1; " +
+            "FenceObj=Fence0,Fence1,Fence2; Nail_PlierObj=Nail_Plier; ToolBoxTenkeyObj=ToolBoxTenkey; " +
+            "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5,TenkeyBtn6,TenkeyBtn7; " +
+            "Number=Digit0,Digit1,Digit2,Digit3; Lamp=Lamp0,Lamp1",
+            () =>
+            {
+                Kit.Get<St8_FenceAnimation>("Fence");
+                Off("Item0", "Item2", "Item3", "ToolBoxUp0");
+                Hide("CabinetUp0", "CabinetUp1", "Hole0", "Hole1", "Nail_Plier");
+            });
+        Assert.False(Kit.Pressable("UpItemCloseBtn"));
+        ReadDiary();
+        Lines(103, 104, 105, 106, 107, 108, 267);
+
+        Kit.Tap("Fence");
+        Assert.False(Kit.Obj("Fence").GetComponent<Collider2D>().enabled);
+        Lines(109, 110);
+        Kit.Get<St8_FenceAnimation>("Fence").FenceAnimationEnd();
+        Assert.True(Kit.Obj("Fence").GetComponent<Collider2D>().enabled);
+
+        Taps("Cabinet", "CabinetUp0", "Item0");
+        Lines(111);
+        Close();
+        Use("item_calculator_s");
+        Kit.Tap("Calculator");
+        Assert.True(Kit.Get<SpriteRenderer>("Hole1").enabled);
+        Kit.CloseItem();
+        Kit.Tap("Tv");
+        Lines(117);
+        Taps("Shelf0", "Item1");
+        Lines(112);
+        Close();
+
+        Taps("ToolBox", "ToolBoxTenkey");
+        Dial("0 0 0 0 5 5 6 3");
+        Kit.Tap("TenkeyOkBtn");
+        Kit.Run(1.2f);
+        Kit.Tap("Item2");
+        Lines(113);
+        Kit.Tap("Item3");
+        Lines(113);
+        Close();
+
+        Use("item_plier_l_s");
+        Kit.Select("item_plier_r_s");
+        Kit.Tap("Plier_L");
+        Lines(114);
+        Use("item_plier_s");
+        Kit.Select("item_nail_s");
+        Kit.Tap("Nail_Plier");
+        Lines(116, 263);
+        Kit.Select("item_plier_s");
+        Kit.Tap("Fence");
+        Kit.Run(2.7f);
+        Lines(118);
+        Kit.Run(1.2f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
 }
