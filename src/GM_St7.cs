@@ -164,7 +164,7 @@ public class GM_St7 : GM_Base {
 		WoodBoxTenkeyObj.SetActive(false);
 		WoodBoxUpObj.SetActive(true);
 		toolB.UpCloseBtn.SetActive(true);
-		GimmicName="WoodBoxTenkey";
+		GimmicName="WoodBox";
 		for(var i=0;i<toolT.UseItemBox.Length;i++){
 			toolT.UseItemBox[i].collider2D.enabled=true;
 			}

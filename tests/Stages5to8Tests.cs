@@ -66,6 +66,7 @@ public class Stages5to8Tests
         Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
     }
 
+    /// <summary>Selects the item in its slot, then opens its view with a second press.</summary>
     static void Use(string item)
     {
         Kit.Select(item);
@@ -208,7 +209,7 @@ public class Stages5to8Tests
         Kit.Run(1.2f);
         Kit.Tap("Item2");
         Lines(97);
-        Close();
+        Assert.True(Kit.Obj("WoodBoxUp").activeInHierarchy);
         Close();
         Close();
 
