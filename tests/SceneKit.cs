@@ -9,7 +9,7 @@ using Xunit;
 /// Builds a stage scene as the engine would from a scene file, and plays it as a player would.
 /// Layouts name where the gimmick objects stand: "Parent: Child Child; Parent2: Child".
 /// rooms: the room backgrounds BG0..BG8 under StageGroup (room events not named stand in BG0).
-/// views: the close-up views under GimmicGroup (GM_Base's own not named stand in view "Base");
+/// views: the close-up views under GimmicGroup (GM_Base's own not named stand in view "Desk");
 /// an event that has the name of a view opens it. items: the item views under GimmicItemGroup.
 /// fields: the stage's serialized fields, "Field=Obj; Array=Obj0,Obj1"; objects not made yet are made.
 /// A serialized field left empty that is not an array gets the object of its own name.
@@ -88,6 +88,7 @@ public static class Kit
 
         var top = new[] { Make<StageGroup>("StageGroup", "StageGroup").gameObject,
             Make<GimmicGroup>("GimmicGroup", "GimmicGroup").gameObject, Make<GimmicItemGroup>("GimmicItemGroup", "GimmicItemGroup").gameObject };
+        top[0].transform.localPosition = Vector3.zero;
         top[1].transform.localPosition = new Vector3(0, 0, -2);
         top[2].transform.localPosition = new Vector3(0, 0, -3);
         var roomList = Layout(rooms);
@@ -99,8 +100,10 @@ public static class Kit
         var roomsNamed = roomList.SelectMany(r => r.Value).ToList();
         roomList.Add(new KeyValuePair<string, string[]>("BG0", RoomEvents.Except(roomsNamed).ToArray()));
         var viewList = Layout(views);
-        var viewsNamed = viewList.SelectMany(v => v.Value).ToList();
-        viewList.Add(new KeyValuePair<string, string[]>("Base", BaseEvents.Except(viewsNamed).ToArray()));
+        var rest = BaseEvents.Except(viewList.SelectMany(v => v.Value)).ToArray();
+        var desk = viewList.FindIndex(v => v.Key == "Desk");
+        if (desk < 0) viewList.Add(new KeyValuePair<string, string[]>("Desk", rest));
+        else viewList[desk] = new KeyValuePair<string, string[]>("Desk", viewList[desk].Value.Concat(rest).ToArray());
         var itemList = Layout(items);
         foreach (var view in viewList) Group(view.Key, top[1]);
         foreach (var item in itemList) Group(item.Key, top[2]);
@@ -111,12 +114,17 @@ public static class Kit
         var info = Make<NGUI_Info>("Info", "Info", "MenuBtn=MenuBtn; Menu=Menu; Buttons=Buttons; Map=Map; MapBtn=MapBtn; " +
             "MapCollider=MapCollider,MapCollider1; StageBtn=" + Names("StageBtn", 9) + "; SlideBG=SlideBG; LineCloseBtn=LineCloseBtn; " +
             "LineFill=LineFill; StName=" + Names("StName", 9) + "; GoBtn=" + Names("GoBtn", 9) + "; DiaryPage=DiaryPage");
+        foreach (var name in Names("GoBtn", 9).Split(',').Append("LineCloseBtn")) Obj(name).GetComponent<Collider2D>().enabled = false;
         info.MenuBtn.spriteName = "btn_menu_01";
         info.MapBtn.spriteName = "btn_map_01";
         foreach (var name in "Menu Buttons DiaryPage Tuto Rectangle SceneFead MoreApp".Split(' ')) Obj(name).SetActive(false);
         Make<NGUIDiaryPage>("DiaryPage", fields: "DiaryPage=DiaryPage; BG=Diary0,Diary1,Diary2; RightBtn=DiaryRight; LeftBtn=DiaryLeft");
         Make<NGUITutorial>("Tuto", fields: "Tuto=Tuto; BG=Tuto0,Tuto1,Tuto2; RightBtn=TutoRight; LeftBtn=TutoLeft");
-        Obj("DiaryLeft").SetActive(false);
+        foreach (var (panel, children) in new[] { ("Rectangle", "NextBtn RetryBtn HomeBtn"),
+            ("DiaryPage", "Diary0 Diary1 Diary2 DiaryRight DiaryLeft DiaryClose"), ("Tuto", "Tuto0 Tuto1 Tuto2 TutoRight TutoLeft TutoClose") })
+            foreach (var child in children.Split(' ')) Obj(child).transform.parent = Obj(panel).transform;
+        foreach (var name in "DiaryLeft Diary1 Diary2 Tuto1 Tuto2".Split(' ')) Obj(name).SetActive(false);
+        foreach (var name in "CabinetUp0 CabinetUp1".Split(' ')) Obj(name).GetComponent<SpriteRenderer>().enabled = false;
         var hint = Make<AdWebViewHint>("HintBoard", fields: "Info=Info");
         var toolT = Make<NGUI_Toolbar_T>("Toolbar_T", "Toolbar_T", "Cursor=Cursor; UseItemBox=" + Names("UseItemBox", Slots) +
             "; ItemBox=" + Names("ItemBox", Slots) + "; MenuBtn=MenuBtn; BtnHint=BtnHint; BtnHintClose=BtnHintClose; " +
@@ -128,6 +136,8 @@ public static class Kit
         var toolB = Make<NGUI_Toolbar_B>("Toolbar_B", fields: "info=Info; LeftBtn=LeftBtn; RightBtn=RightBtn; UpCloseBtn=UpCloseBtn; " +
             "UpItemCloseBtn=UpItemCloseBtn; TextCloseBtn=TextCloseBtn; Text=Text");
         foreach (var name in "LeftBtn UpCloseBtn UpItemCloseBtn TextCloseBtn Text".Split(' ')) Obj(name).SetActive(false);
+        Get<UISprite>("LeftBtn");
+        Get<UISprite>("RightBtn");
         Fill(ui, "info=Info; toolT=Toolbar_T; toolB=Toolbar_B; Tuto=Tuto; Rectangle=Rectangle; Fead=SceneFead; FeadBG=SceneFead; MoreApp=MoreApp");
     }
 
