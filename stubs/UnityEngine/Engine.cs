@@ -109,6 +109,7 @@ namespace UnityEngine
 
         static void Remove(GameObject g)
         {
+            if (g.destroyed) return;
             g.transform.parent = null;
             foreach (var t in g.transform.Subtree().ToList())
             {
