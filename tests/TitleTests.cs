@@ -19,7 +19,7 @@ public class TitleTests
         Assert.True(GameObject.Find("ActPackage").activeSelf);
         Engine.Run(0.6f);
         Assert.Equal(1f, Scenes.Find<UI2DSprite>("Bar0").fillAmount);
-        Assert.True(Scenes.Find<AdManager>("AdManager").Banners.Contains("下段バナー"));
+        Assert.Contains("下段バナー", Scenes.Find<AdManager>("AdManager").Banners);
 
         var backgrounds = Enumerable.Range(0, 3).Select(i => Scenes.Find<UI2DSprite>("BG" + i)).ToArray();
         Engine.Run(7.2f);
