@@ -151,7 +151,7 @@ public static class Kit
 
     static IEnumerable<(string, string)> Pairs(string list, char separator)
     {
-        return list.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(separator))
+        return list.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(p => p.Split(separator))
             .Select(p => (p[0].Trim(), p[1].Trim()));
     }
 
