@@ -5,14 +5,13 @@ using Xunit;
 /// <summary>Stages 5 to 8, each played from the start fade to its clear, with one harmless mistake.</summary>
 public class Stages5to8Tests
 {
-    /// <summary>Loads the stage; the arrows are NGUI sprites, the diary page has its Close button.</summary>
+    /// <summary>Loads the stage; its diary view's Diary0 and Diary1 are not the kit's diary pages of those names.</summary>
     static T Load<T>(int n, string rooms, string views, string items, string fields, Action build) where T : GM_Base
     {
-        return Kit.Load<T>(n, rooms, views, items, fields, build: () =>
+        return Kit.Load<T>(n, rooms, views, "item_diary_s: Diary0 Diary1; " + items, fields, build: () =>
         {
-            Kit.Get<UISprite>("RightBtn");
-            Kit.Get<UISprite>("LeftBtn");
-            Kit.Obj("DiaryClose").transform.parent = Kit.Obj("DiaryPage").transform;
+            Under(Kit.View("item_diary_s"), "Diary0", "Diary1");
+            Kit.Obj("Diary1").SetActive(true);
             build();
         });
     }
@@ -27,9 +26,9 @@ public class Stages5to8Tests
         foreach (var name in names) Kit.Get<SpriteRenderer>(name).enabled = false;
     }
 
-    static void Under(string parent, params string[] names)
+    static void Under(GameObject parent, params string[] names)
     {
-        foreach (var name in names) Kit.Obj(name).transform.parent = Kit.Obj(parent).transform;
+        foreach (var name in names) Kit.Obj(name).transform.parent = parent.transform;
     }
 
     static void Tap(string name, int times = 1)
@@ -76,8 +75,7 @@ public class Stages5to8Tests
     [Fact]
     public void Stage5ReadsTheDiaryShowsTheColoursSetsTheWatchAndClears()
     {
-        Load<GM_St5>(5, "BG3: Fence Door Rock Item0 Item1", "Shelf0: Item2", "item_diary_s: Diary0 Diary1; " +
-            "item_sketchbook_s: SketchBook0 SketchBook1 Page_fb; item_watch_s: Watch0 Watch1 Circle0 Circle1 Circle2",
+        Load<GM_St5>(5, "BG3: Fence Door Rock Item0 Item1", "Shelf0: Item2", "item_sketchbook_s: SketchBook0 SketchBook1 Page_fb; item_watch_s: Watch0 Watch1 Circle0 Circle1 Circle2",
             "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2; SketchBookObj=SketchBook0,SketchBook1; " +
             "PageObj=Page0,Page1,Page_fb,Page3; WatchObj=Watch0,Watch1; CircleObj=Circle0,Circle1,Circle2",
             () => { Off("Page_fb"); Hide("Page3", "ClearLogo"); });
@@ -130,11 +128,11 @@ public class Stages5to8Tests
     {
         Load<GM_St6>(6, "BG5: Fence Door Rock Item0", "Shelf0: Item1 Item2; Shelf1: DrawerTenkey Drawer0 DrawerUp0 Item3 Item4; " +
             "DrawerTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyBtn6 TenkeyBtn7 TenkeyOkBtn",
-            "item_diary_s: Diary0 Diary1; item_green_bottle_s: GreenBottleCap; item_karte_01_s: Karute0",
+            "item_green_bottle_s: GreenBottleCap; item_karte_01_s: Karute0",
             "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3,Item4; GreenBottleCapObj=GreenBottleCap; " +
             "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5,TenkeyBtn6,TenkeyBtn7; " +
             "Number=Digit0,Digit1,Digit2,Digit3; Lamp=Lamp0,Lamp1; Shelf1DrawerObj=Drawer0; DrawerTenkeyObj=DrawerTenkey",
-            () => Under("DrawerUp0", "Item3", "Item4"));
+            () => Under(Kit.Obj("DrawerUp0"), "Item3", "Item4"));
         Lines(75, 76);
         Kit.Tap("Item0");
         Lines(77);
@@ -179,7 +177,7 @@ public class Stages5to8Tests
         Load<GM_St7>(7, "BG3: Fence Door Rock Item0", "Shelf2: ShelfSlider Item1; Shelf3: WoodBox; " +
             "WoodBox: WoodBoxTenkey WoodBoxUp Item2; WoodBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyOkBtn; " +
             "Desk: DeskUp0 DeskUp1 DeskUp2 DeskUpCollider0 DeskUpCollider1 DeskHundleCollider Item3",
-            "item_diary_s: Diary0 Diary1; item_desk_hundle_s: Bond0 Bond1",
+            "item_desk_hundle_s: Bond0 Bond1",
             "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3; WoodBoxTenkeyObj=WoodBoxTenkey; " +
             "WoodBoxUpObj=WoodBoxUp; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3; Number=Digit0,Digit1,Digit2,Digit3; " +
             "Lamp=Lamp0,Lamp1; BondObj=Bond0,Bond1; DeskHundleColliderObj=DeskHundleCollider; DeskHundleObj=DeskHundle",
@@ -187,7 +185,7 @@ public class Stages5to8Tests
             {
                 Off("Item1", "Item3", "DeskUpCollider0");
                 Hide("Bond0", "Bond1", "DeskHundle");
-                Under("WoodBoxUp", "Item2");
+                Under(Kit.Obj("WoodBoxUp"), "Item2");
                 Kit.Obj("WoodBoxUp").SetActive(false);
             });
         Lines(87, 88, 89, 90, 91, 92, 93);
@@ -235,8 +233,7 @@ public class Stages5to8Tests
     {
         Load<GM_St8>(8, "BG3: Fence Door Rock", "Cabinet: CabinetUp0 CabinetUp1 Item0; Shelf0: Item1; " +
             "ToolBox: ToolBoxUp0 ToolBoxUp1 ToolBoxTenkey Item2 Item3; ToolBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 " +
-            "TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyBtn6 TenkeyBtn7 TenkeyOkBtn", "item_diary_s: Diary0 Diary1; " +
-            "item_calculator_s: Calculator; item_plier_l_s: Plier_L; item_plier_r_s: Plier_R; item_plier_s: Nail_Plier",
+            "TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyBtn6 TenkeyBtn7 TenkeyOkBtn", "item_calculator_s: Calculator; item_plier_l_s: Plier_L; item_plier_r_s: Plier_R; item_plier_s: Nail_Plier",
             "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2,Item3; HoleObj=Hole0,Hole1; " +
             "FenceObj=Fence0,Fence1,Fence2; Nail_PlierObj=Nail_Plier; ToolBoxTenkeyObj=ToolBoxTenkey; " +
             "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5,TenkeyBtn6,TenkeyBtn7; " +
@@ -245,7 +242,7 @@ public class Stages5to8Tests
             {
                 Kit.Get<St8_FenceAnimation>("Fence");
                 Off("Item0", "Item2", "Item3", "ToolBoxUp0");
-                Hide("CabinetUp0", "CabinetUp1", "Hole0", "Hole1", "Nail_Plier");
+                Hide("Hole0", "Hole1", "Nail_Plier");
             });
         Assert.False(Kit.Pressable("UpItemCloseBtn"));
         ReadDiary();
