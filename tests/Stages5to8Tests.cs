@@ -5,13 +5,12 @@ using Xunit;
 /// <summary>Stages 5 to 8, each played from the start fade to its clear, with one harmless mistake.</summary>
 public class Stages5to8Tests
 {
-    /// <summary>Loads the stage; its diary view's Diary0 and Diary1 are not the kit's diary pages of those names.</summary>
+    /// <summary>Loads the stage; its diary view holds the cover Diary0 and page Diary1 (not the kit's diary pages so named).</summary>
     static T Load<T>(int n, string rooms, string views, string items, string fields, Action build) where T : GM_Base
     {
         return Kit.Load<T>(n, rooms, views, "item_diary_s: Diary0 Diary1; " + items, fields, build: () =>
         {
             Under(Kit.View("item_diary_s"), "Diary0", "Diary1");
-            Kit.Obj("Diary1").SetActive(true);
             build();
         });
     }
