@@ -118,12 +118,12 @@ public static class Kit
         info.MenuBtn.spriteName = "btn_menu_01";
         info.MapBtn.spriteName = "btn_map_01";
         foreach (var name in "Menu Buttons DiaryPage Tuto Rectangle SceneFead MoreApp".Split(' ')) Obj(name).SetActive(false);
-        Make<NGUIDiaryPage>("DiaryPage", fields: "DiaryPage=DiaryPage; BG=Diary0,Diary1,Diary2; RightBtn=DiaryRight; LeftBtn=DiaryLeft");
+        Make<NGUIDiaryPage>("DiaryPage", fields: "DiaryPage=DiaryPage; BG=DiaryPage0,DiaryPage1,DiaryPage2; RightBtn=DiaryRight; LeftBtn=DiaryLeft");
         Make<NGUITutorial>("Tuto", fields: "Tuto=Tuto; BG=Tuto0,Tuto1,Tuto2; RightBtn=TutoRight; LeftBtn=TutoLeft");
         foreach (var (panel, children) in new[] { ("Rectangle", "NextBtn RetryBtn HomeBtn"),
-            ("DiaryPage", "Diary0 Diary1 Diary2 DiaryRight DiaryLeft DiaryClose"), ("Tuto", "Tuto0 Tuto1 Tuto2 TutoRight TutoLeft TutoClose") })
+            ("DiaryPage", "DiaryPage0 DiaryPage1 DiaryPage2 DiaryRight DiaryLeft DiaryClose"), ("Tuto", "Tuto0 Tuto1 Tuto2 TutoRight TutoLeft TutoClose") })
             foreach (var child in children.Split(' ')) Obj(child).transform.parent = Obj(panel).transform;
-        foreach (var name in "DiaryLeft Diary1 Diary2 Tuto1 Tuto2".Split(' ')) Obj(name).SetActive(false);
+        foreach (var name in "DiaryLeft DiaryPage1 DiaryPage2 Tuto1 Tuto2".Split(' ')) Obj(name).SetActive(false);
         foreach (var name in "CabinetUp0 CabinetUp1".Split(' ')) Obj(name).GetComponent<SpriteRenderer>().enabled = false;
         var hint = Make<AdWebViewHint>("HintBoard", fields: "Info=Info");
         var toolT = Make<NGUI_Toolbar_T>("Toolbar_T", "Toolbar_T", "Cursor=Cursor; UseItemBox=" + Names("UseItemBox", Slots) +
@@ -266,7 +266,16 @@ public static class Kit
     }
 
     public static void CloseText() { Press("TextCloseBtn", UI.TextUnDisp); }
-    public static void CloseView() { Press("UpCloseBtn", UI.GimmicUnDisp); }
+    /// <summary>The close button of a close-up: it keeps the parent view's name, then closes (its two click targets).</summary>
+    public static void CloseView()
+    {
+        Press("UpCloseBtn", () =>
+        {
+            UI.GimmicUnDispNameDelete();
+            UI.GimmicUnDisp();
+        });
+    }
+
     public static void CloseItem() { Press("UpItemCloseBtn", UI.GimmicItemUnDisp); }
     public static void Slot(int i) { Press("UseItemBox" + i, () => UI.UseItem("UseItemBox" + i)); }
 

@@ -281,10 +281,10 @@ public class SharedStageTests
         var diary = Kit.Get<NGUIDiaryPage>("DiaryPage");
         Kit.Press("DiaryRight", () => diary.ArrowBtnPush("RightBtn"));
         Kit.Press("DiaryRight", () => diary.ArrowBtnPush("RightBtn"));
-        Assert.True(Kit.Obj("Diary2").activeSelf);
+        Assert.True(Kit.Obj("DiaryPage2").activeSelf);
         Assert.False(Kit.Pressable("DiaryRight"));
         Kit.Press("DiaryLeft", () => diary.ArrowBtnPush("LeftBtn"));
-        Assert.True(Kit.Obj("Diary1").activeSelf);
+        Assert.True(Kit.Obj("DiaryPage1").activeSelf);
         Kit.Press("DiaryClose", diary.Close);
         Assert.False(Kit.Obj("DiaryPage").activeSelf);
     }
