@@ -39,7 +39,7 @@ public class St10_Slide : MonoBehaviour {
 		BtnOn = false;
 		
 		// Resting band is -1.65 to -1.60, the bottom of the clamp.
-		if(this.transform.localPosition.y > -1.65f || this.transform.localPosition.y < -1.60f)
+		if(this.transform.localPosition.y > -1.60f || this.transform.localPosition.y < -1.65f)
 			st.SlideCheck(0, true);
 	}
 	
