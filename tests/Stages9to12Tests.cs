@@ -11,7 +11,8 @@ public class Stages9to12Tests
     static readonly string KeypadField = "TenkeyBtn=" + string.Join(",", Enumerable.Range(0, 8).Select(i => "TenkeyBtn" + i));
 
     /// <summary>The kit's stage scene plus the stage's own: put "Parent: Child ..." places objects in a view or
-    /// another object, hide names the objects inactive in the scene, off the colliders off in the scene.</summary>
+    /// another object, hide names the objects inactive in the scene, off the colliders off in the scene.
+    /// The diary view's Diary0 and Diary1 go back to it from the kit's diary page, whose pages share their names.</summary>
     static T Load<T>(int n, string rooms, string views, string items, string fields, string put, string hide, string off,
         Action build = null) where T : GM_Base
     {
@@ -19,9 +20,7 @@ public class Stages9to12Tests
         return Kit.Load<T>(n, rooms, views, items == "" ? diary : diary + "; " + items, "DiaryObj=Diary0,Diary1; Lamp=Lamp0,Lamp1; " + fields,
             build: () =>
             {
-                Kit.Get<UISprite>("LeftBtn");
-                Kit.Get<UISprite>("RightBtn");
-                foreach (var p in put.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(':')))
+                foreach (var p in ("item_diary_s: Diary0 Diary1; " + put).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(':')))
                     foreach (var name in Names(p[1]))
                     {
                         var t = Kit.Obj(name).transform;
@@ -93,7 +92,7 @@ public class Stages9to12Tests
 
         Open("item_book_box_s");
         Taps("BookBox BookBoxTenkey0");
-        Keys("TenkeyBtn0 TenkeyOkBtn");
+        Keys("TenkeyBtn0 TenkeyOkBtn");   // wrong code; the entry starts again
         Read(262);
         Open("item_book_box_s");
         Taps("BookBoxTenkey0");
@@ -110,7 +109,7 @@ public class Stages9to12Tests
         Load<GM_St10>(10, "BG5: Door Rock Shelf0 Water",
             "Shelf0: Drawer1 DrawerUp1 Item0 ShelfBox0 ShelfBox1; Water: WaterUp; ShelfBox: Dirt ShelfBoxTenkey Item1; ShelfBoxTenkey: TenkeyOkBtn", "",
             "Item=Item0,Item1; ShelfBoxObj=ShelfBox0,ShelfBox1; DirtObj=Dirt; WaterUpObj=WaterUp; SheetObj=Sheet0,Sheet1; YellowObj=Slide,Dial",
-            "ShelfBox: ShelfBoxOpenObj; ShelfBoxOpenObj: Item1; ShelfBoxTenkey: Slide Dial; DiaryPage: DiaryClose",
+            "ShelfBox: ShelfBoxOpenObj; ShelfBoxOpenObj: Item1; ShelfBoxTenkey: Slide Dial",
             "ShelfBoxOpenObj", "Item0 ShelfBox0 ShelfBox1 ShelfBoxTenkey", () =>
             {
                 Scenes.Fill(Kit.Get<GM_St10>("GameManager"), "ShelfBoxTenkeyObj", new[] { Kit.Obj("ShelfBoxTenkey"), Kit.View("ShelfBoxTenkey") });
@@ -141,7 +140,7 @@ public class Stages9to12Tests
         for (int frame = 0; frame < 45; frame++) Engine.Step();
         Assert.Equal(225, Kit.Obj("Dial").transform.localEulerAngles.z);
         Input.acceleration = Vector3.zero;
-        Slide(0);
+        Slide(0);   // a slider only hovered, left in its rest band, does not count
         Taps("TenkeyOkBtn");
         Read(262);
         Taps("ShelfBoxTenkey");
@@ -188,7 +187,7 @@ public class Stages9to12Tests
         Read(141);
         Kit.CloseView();
         Taps("Cart CartWoodBox CartWoodBoxTenkey");
-        Keys("TenkeyBtn1 TenkeyOkBtn");
+        Keys("TenkeyBtn1 TenkeyOkBtn");   // wrong code; the wheels keep their digits
         Read(262);
         Taps("CartWoodBoxTenkey");
         Keys("TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn2 TenkeyBtn3 TenkeyBtn3 TenkeyBtn3 TenkeyBtn3 TenkeyOkBtn");
@@ -228,7 +227,7 @@ public class Stages9to12Tests
         Read(155);
         Kit.CloseView();
         Taps("LibShelf1 LibShelfBox LibShelfBoxTenkey");
-        Keys("TenkeyOkBtn");
+        Keys("TenkeyOkBtn");   // wrong colours
         Read(262);
         Taps("LibShelfBoxTenkey");
         Keys("TenkeyBtn0 TenkeyBtn0 TenkeyBtn5 TenkeyBtn5 TenkeyBtn2 TenkeyBtn2 TenkeyBtn7 TenkeyBtn7 TenkeyBtn7 TenkeyOkBtn");
