@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Stages 13 to 16 played from the start fade to the clear button, each with one mistake the stage answers.</summary>
 public class Stages13to16Tests
 {
-    const string Diary = "item_diary_s: Diary0 Diary1; ";
+    const string Diary = "item_diary_s: Diary0 Diary1;";
 
     static T Load<T>(int n, string rooms, string views, string items, string fields, System.Action build = null) where T : GM_Base
     {
@@ -25,7 +25,10 @@ public class Stages13to16Tests
         Kit.Obj(obj).SetActive(active);
     }
 
-    static string Names(string name, int count) { return string.Join(",", Enumerable.Range(0, count).Select(i => name + i)); }
+    static string Names(string name, int count, string separator = ",")
+    {
+        return string.Join(separator, Enumerable.Range(0, count).Select(i => name + i));
+    }
 
     /// <summary>Taps each button the given times, waiting out the keypad's lock after each tap.</summary>
     static void Dial(params (string button, int times)[] taps)
@@ -47,8 +50,7 @@ public class Stages13to16Tests
     {
         Load<GM_St13>(13, "BG7: Item0 Shelf0 SokoShelf Rock",
             "Shelf0: Item1 Item2; SokoShelf: SokoShelfBox; SokoShelfBox: ShelfBoxHint SokoShelfBoxTenkey Item3; ShelfBoxHint: ; " +
-            "SokoShelfBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyOkBtn; " +
-            "Board: BoardNail0 BoardNail1 BoardNail2 BoardNail3",
+            "SokoShelfBoxTenkey: " + Names("TenkeyBtn", 6, " ") + " TenkeyOkBtn; Board: " + Names("BoardNail", 4, " "),
             "item_memo_03_s: Circle0 Circle1; item_compass_s: Compass; item_pencil_s: Pencil",
             "Item=" + Names("Item", 4) + "; Circleobj=Circle0,Circle1; TenkeyBtn=" + Names("TenkeyBtn", 6) + "; Number=" + Names("Number", 3) +
             "; Lamp=Lamp0,Lamp1; BaseSwich=BaseSwich0; SokoShelfBoxTenkeyObj=SokoShelfBoxTenkey; ShelfBoxHintObj=ShelfBoxHint",
@@ -93,6 +95,195 @@ public class Stages13to16Tests
         See(164);
         Kit.Run(1.1f);
         Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage14ShowsTheVirusOpensTheBoxByRBTRRAndTheBagByTheKey()
+    {
+        Load<GM_St14>(14, "BG7: Shelf0 SokoShelf Bag Rock",
+            "Shelf0: Item0; SokoShelf: SokoHaisenBoxTenkey Item1; SokoHaisenBoxTenkey: " + Names("TenkeyBtn", 4, " ") +
+            " TenkeyOkBtn; Bag: BagClose Item2; Board: " + Names("BoardNail", 4, " "),
+            "item_book_01_s: Book0 Book1",
+            "Item=" + Names("Item", 3) + "; BookObj=Book0,Book1; TenkeyBtn=" + Names("TenkeyBtn", 4) + "; Lamp=Lamp0,Lamp1; " +
+            "SokoHaisenBoxTenkeyObj=SokoHaisenBoxTenkey; BagObj=BagClose,BagOpen",
+            () =>
+            {
+                Under("SokoHaisenBoxOpenObj", "SokoShelf", false, "Item1");
+                Under("BagOpen", "Bag", false, "Item2");
+                Kit.Obj("Book1").SetActive(false);
+            });
+        Kit.Run(0.4f);
+        Assert.Equal(1f, Kit.Get<SpriteRenderer>("VirusUp").color.a);
+        for (int line = 165; line <= 178; line++) See(line);
+        Kit.Run(0.3f);
+        Assert.False(Kit.Obj("VirusObj").activeSelf);
+        Kit.Tap("Shelf0");
+        Kit.Tap("Item0");
+        See(120);
+        Enlarge("item_book_01_s");
+        Kit.Tap("Book0");
+        See(179);
+        Kit.CloseView();
+
+        Kit.Tap("Bag");
+        Kit.Tap("BagClose");
+        See(181);
+        Kit.Tap("SokoShelf");
+        Kit.Tap("SokoHaisenBoxTenkey");
+        Dial(("TenkeyBtn1", 1), ("TenkeyBtn2", 1), ("TenkeyBtn0", 1), ("TenkeyBtn1", 2), ("TenkeyOkBtn", 1));
+        Kit.Run(1f);
+        Assert.True(Kit.Obj("Lamp1").activeSelf);
+        Kit.Tap("Item1");
+        See(180);
+        Kit.CloseView();
+        Kit.Select("item_key_01_s");
+        Kit.Tap("Bag");
+        Kit.Tap("BagClose");
+        Assert.Equal(-1, Kit.SlotOf("item_key_01_s"));
+        Kit.Tap("Item2");
+        Assert.True(Kit.Obj("UpMike").activeSelf);
+        See(182);
+        Kit.Run(1.1f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage15OpensTheToolBoxByKanaBuildsBothDriversAndPullsTheLever()
+    {
+        Load<GM_St15>(15, "BG7: Item0 Shelf0 ToolBox SwichBoard0 SwichBoard1 Rock",
+            "Shelf0: Item1; ToolBox: ToolBoxTenkey ToolBoxUp0 ToolBoxUp1 Item2; ToolBoxTenkey: " + Names("TenkeyBtn", 6, " ") +
+            " TenkeyOkBtn; Board: " + Names("BoardNail", 4, " ") + " BoardUp0 BoardUp1 Lever0",
+            "item_driver_hundle_s: Hundle; item_driver_stick_minus_s: StickMinus; item_driver_stick_plus_s: StickPlus; " +
+            "item_driver_minus_s: DriverMinus; item_driver_plus_s: DriverPlus",
+            "Item=" + Names("Item", 3) + "; TenkeyBtn=" + Names("TenkeyBtn", 6) + "; Number=" + Names("Number", 3) + "; Lamp=Lamp0,Lamp1; " +
+            "BoardNailObj=" + Names("BoardNail", 4) + "; GBoardNailObj=" + Names("GNail", 4) + "; Leverobj=Lever0,LeverOn; " +
+            "SwicthLamp=SwitchLamp0,SwitchLamp1; ToolBoxTenkeyObj=ToolBoxTenkey",
+            () =>
+            {
+                Scenes.Fill(Kit.Get<GimmicEventBase>("SwichBoard0"), "UpObj", Kit.View("Board"));
+                Kit.Obj("Lever0").transform.parent = Kit.Obj("BoardUp1").transform;
+                foreach (var name in new[] { "ToolBoxUp0", "Item2", "BoardUp0" }) Kit.Obj(name).GetComponent<Collider2D>().enabled = false;
+                Kit.Get<SpriteRenderer>("Item2").enabled = false;
+            });
+        Assert.True(Kit.Obj("RadioObj").activeSelf);
+        See(183);
+        Assert.False(Kit.Obj("RadioObj").activeSelf);
+        See(184);
+        See(185);
+        Kit.Tap("Item0");
+        See(95);
+        Kit.Tap("Shelf0");
+        Kit.Tap("Item1");
+        See(187);
+        Kit.CloseView();
+        Kit.Tap("ToolBox");
+        Kit.Tap("ToolBoxTenkey");
+        Dial(("TenkeyBtn3", 4), ("TenkeyBtn4", 2), ("TenkeyBtn2", 4), ("TenkeyOkBtn", 1));
+        Assert.Equal("ぷらす", string.Concat(Enumerable.Range(0, 3).Select(i => Kit.Get<tk2dSprite>("Number" + i).spriteName)));
+        Kit.Run(1f);
+        Assert.True(Kit.Obj("ToolBoxUp1").activeSelf);
+        Kit.Tap("Item2");
+        See(189);
+        Enlarge("item_driver_stick_minus_s");
+        Kit.Select("item_driver_hundle_s");
+        Kit.Tap("StickMinus");
+        See(191);
+        Kit.CloseView();
+
+        Kit.Tap("SwichBoard0");
+        Kit.Select("item_driver_minus_s");
+        Kit.Tap("BoardNail1");
+        Kit.Tap("BoardNail2");
+        Kit.Tap("BoardNail0");
+        See(193);
+        Kit.Select("item_driver_minus_s");
+        Kit.Tap("DriverMinus");
+        See(192);
+        Enlarge("item_driver_stick_minus_s");
+        Kit.Tap("StickMinus");
+        Kit.Select("item_driver_hundle_s");
+        Kit.Tap("StickPlus");
+        See(190);
+        Kit.Select("item_driver_plus_s");
+        Kit.Tap("BoardNail0");
+        Kit.Tap("BoardNail3");
+        Kit.Tap("BoardUp0");
+        Kit.Tap("Lever0");
+        Assert.True(Kit.Obj("LeverOn").activeSelf);
+        See(194);
+        Kit.Run(1.1f);
+        Assert.True(Kit.Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage16PlacesTheBlocksBlastsTheRockAndSavesLeverAndDials()
+    {
+        Load<GM_St16>(16, "BG7: Item0 Shelf0 SokoShelf Ragio Rock Boat",
+            "Shelf0: Item1 Item2; SokoShelf: SokoShelfBox; SokoShelfBox: SokoShelfBoxTenkey Item3; SokoShelfBoxTenkey: " +
+            Names("Blockbtn", 9, " ") + " Block0 Block1 Block2; Ragio: Lever0 Lever1 DisplayOn; RagioUp: " +
+            Names("RagioBtn", 10, " "),
+            "",
+            "Item=" + Names("Item", 4) + "; BlockbtnObj=" + Names("Blockbtn", 9) + "; BlockObj=" + Names("Block", 3) + "; RockObj=Rock,RockBroken; " +
+            "LeverObj=Lever0,Lever1; RadioDisplayObj=RadioDisplay0,RadioDisplay1; RadioMicLamp=MicLamp0; RadioBtn=" + Names("RagioBtn", 10) +
+            "; RagioNumber=" + Names("RagioNumber", 5) + "; SwicthLamp=SwitchLamp0,SwitchLamp1; SokoShelfBoxTenkeyObj=SokoShelfBoxTenkey",
+            () =>
+            {
+                Under("SokoShelfBoxOpenObj", "SokoShelfBox", false, "Item3");
+                Scenes.Fill(Kit.Get<GimmicEventBase>("DisplayOn"), "UpObj", Kit.View("RagioUp"));
+                foreach (var name in new[] { "Block0", "Block1", "Block2", "RockBroken", "Dynamite", "Lever0" }) Kit.Obj(name).SetActive(false);
+            });
+        Assert.True(Kit.Obj("RadioObj").activeSelf);
+        See(195);
+        Assert.False(Kit.Obj("RadioObj").activeSelf);
+        for (int line = 196; line <= 199; line++) See(line);
+        Kit.Tap("Rock");
+        See(205);
+        Kit.Tap("Item0");
+        See(200);
+        Kit.Tap("Shelf0");
+        Kit.Tap("Item1");
+        See(200);
+        Kit.Tap("Item2");
+        See(200);
+        Kit.CloseView();
+
+        Kit.Tap("SokoShelf");
+        Kit.Tap("SokoShelfBox");
+        Kit.Tap("SokoShelfBoxTenkey");
+        foreach (var (block, button) in new[] { ("item_block_01_s", "Blockbtn3"), ("item_block_02_s", "Blockbtn0"), ("item_block_03_s", "Blockbtn8") })
+        {
+            Kit.Select(block);
+            Kit.Tap(button);
+        }
+        Kit.Run(1.1f);
+        Assert.True(Kit.Obj("SokoShelfBoxOpenObj").activeSelf);
+        Kit.Tap("Item3");
+        See(201);
+        See(202);
+        Kit.CloseView();
+        Kit.CloseView();
+
+        Kit.Tap("Ragio");
+        Kit.Tap("Lever1");
+        See(234);
+        Kit.Tap("Ragio");
+        Kit.Tap("DisplayOn");
+        Dial(("RagioBtn0", 5), ("RagioBtn6", 1));
+        Kit.CloseView();
+        Kit.CloseView();
+        Kit.Select("item_dynamite_s");
+        Kit.Tap("Rock");
+        Assert.Equal(203, Kit.Line);
+        Kit.Run(4.3f);
+        Assert.True(Kit.Obj("RockBroken").activeSelf);
+        See(204);
+        Kit.Run(1.1f);
+        Assert.True(Kit.Cleared);
+        Assert.Equal("false", PlayerPrefs.GetString("leverflg", ""));
+        Assert.Equal(new[] { 5, 9, 0, 0, 0 }, Enumerable.Range(0, 5).Select(i => PlayerPrefs.GetInt("RadioSolveCnt_" + i, -1)));
         Assert.Empty(Engine.Errors);
     }
 }
