@@ -11,8 +11,8 @@ public class Stages13to16Tests
     {
         return Kit.Load<T>(n, rooms, views, Diary + items, fields, build: () =>
         {
-            Kit.Get<UISprite>("LeftBtn");
-            Kit.Get<UISprite>("RightBtn");
+            // The kit's diary pages share the names of the diary view's own events; these two belong in the view.
+            foreach (var page in new[] { "Diary0", "Diary1" }) Kit.Obj(page).transform.parent = Kit.View("item_diary_s").transform;
             build?.Invoke();
         });
     }
