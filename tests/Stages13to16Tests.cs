@@ -9,12 +9,7 @@ public class Stages13to16Tests
 
     static T Load<T>(int n, string rooms, string views, string items, string fields, System.Action build = null) where T : GM_Base
     {
-        return Kit.Load<T>(n, rooms, views, Diary + items, fields, build: () =>
-        {
-            // The kit's diary pages share the names of the diary view's own events; these two belong in the view.
-            foreach (var page in new[] { "Diary0", "Diary1" }) Kit.Obj(page).transform.parent = Kit.View("item_diary_s").transform;
-            build?.Invoke();
-        });
+        return Kit.Load<T>(n, rooms, views, Diary + items, fields, build: build);
     }
 
     /// <summary>Puts an object into a view with the given children under it, shown or hidden as the scene has it.</summary>

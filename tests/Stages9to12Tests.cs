@@ -11,8 +11,7 @@ public class Stages9to12Tests
     static readonly string KeypadField = "TenkeyBtn=" + string.Join(",", Enumerable.Range(0, 8).Select(i => "TenkeyBtn" + i));
 
     /// <summary>The kit's stage scene plus the stage's own: put "Parent: Child ..." places objects in a view or
-    /// another object, hide names the objects inactive in the scene, off the colliders off in the scene.
-    /// The diary view's Diary0 and Diary1 go back to it from the kit's diary page, whose pages share their names.</summary>
+    /// another object, hide names the objects inactive in the scene, off the colliders off in the scene.</summary>
     static T Load<T>(int n, string rooms, string views, string items, string fields, string put, string hide, string off,
         Action build = null) where T : GM_Base
     {
@@ -20,7 +19,7 @@ public class Stages9to12Tests
         return Kit.Load<T>(n, rooms, views, items == "" ? diary : diary + "; " + items, "DiaryObj=Diary0,Diary1; Lamp=Lamp0,Lamp1; " + fields,
             build: () =>
             {
-                foreach (var p in ("item_diary_s: Diary0 Diary1; " + put).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(':')))
+                foreach (var p in put.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(':')))
                     foreach (var name in Names(p[1]))
                     {
                         var t = Kit.Obj(name).transform;
