@@ -1,0 +1,242 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Stages 17 to 20 played from the start fade to their clear; each reads the lever and radio dials the stage before saved.</summary>
+public class Stages17to20Tests
+{
+    const string Diary = "item_diary_s: Diary0 Diary1; ";
+
+    static string Names(string name, int count, string separator = " ")
+    {
+        return string.Join(separator, Enumerable.Range(0, count).Select(i => name + i));
+    }
+
+    // The switch board lever and the radio, which every stage from 16 on holds.
+    static string Radio(string extra = "")
+    {
+        return "SwichBoard1: Lever0 Lever1; Ragio: " + Names("RagioBtn", 10) + extra;
+    }
+
+    static readonly string RadioFields = "DiaryObj=Diary0,Diary1; LeverObj=Lever0,Lever1; RadioDisplayObj=RadioDisplay0,RadioDisplay1; " +
+        "RadioMicLamp=MicLamp0,MicLamp1; SwicthLamp=SwicthLamp0,SwicthLamp1; RadioBtn=" + Names("RagioBtn", 10, ",") +
+        "; RagioNumber=" + Names("RagioNumber", 5, ",") + "; Lamp=Lamp0,Lamp1; ";
+
+    /// <summary>What the stage before saved: the lever and the five radio dials.</summary>
+    static string Saved(string lever, string dials)
+    {
+        return "leverflg=" + lever + string.Concat(dials.Select((d, i) => "; RadioSolveCnt_" + i + "=" + d));
+    }
+
+    static string Dials() { return string.Concat(Enumerable.Range(0, 5).Select(i => Kit.Get<tk2dSprite>("RagioNumber" + i).spriteName)); }
+
+    static string SavedDials() { return string.Concat(Enumerable.Range(0, 5).Select(i => PlayerPrefs.GetInt("RadioSolveCnt_" + i, -1))); }
+
+    static bool Shown(string name) { return Kit.Obj(name).activeSelf; }
+
+    /// <summary>Closes each line in turn with the text close button, checking it is the one shown.</summary>
+    static void Close(params int[] lines)
+    {
+        foreach (var line in lines)
+        {
+            Assert.Equal(line, Kit.Line);
+            Kit.CloseText();
+        }
+    }
+
+    /// <summary>Taps a keypad or dial button, waiting out its lockout after each tap.</summary>
+    static void Taps(string button, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Kit.Tap(button);
+            Kit.Run(0.2f);
+        }
+    }
+
+    /// <summary>Nests the children under a holder in the view that starts hidden, as the scene has them.</summary>
+    static void Nest(string holder, string view, string children)
+    {
+        Kit.Obj(holder).transform.parent = Kit.View(view).transform;
+        foreach (var child in children.Split(' ')) Kit.Obj(child).transform.parent = Kit.Obj(holder).transform;
+        Kit.Obj(holder).SetActive(false);
+    }
+
+    static void Cleared(string lever, string dials)
+    {
+        Kit.Run(1.2f);
+        Assert.True(Kit.Cleared);
+        Assert.Equal(lever, PlayerPrefs.GetString("leverflg"));
+        Assert.Equal(dials, SavedDials());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage17RestoresThePropellerWithItsCode()
+    {
+        Kit.Load<GM_St17>(17, "BG8: Item0", "Shelf0: Item1 Item2; " + Radio(),
+            Diary + "item_propeller_01_s: Propeller TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyOkBtn",
+            RadioFields + "Item=Item0,Item1,Item2; PropellerObj=Propeller,PropellerFixed; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2",
+            Saved("false", "51829"), () =>
+            {
+                Nest("PropellerTenkeyObj", "item_propeller_01_s", "TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyOkBtn");
+                Kit.Get<SpriteRenderer>("PropellerFixed").enabled = false;
+            });
+        Assert.True(Shown("Lever0") && !Shown("Lever1") && Shown("RadioDisplay1"));
+        Assert.Equal("51829", Dials());
+        Close(206, 207, 208, 209, 210);
+        Kit.Tap("Shelf0");
+        Kit.Tap("Item2");
+        Close(212);
+        Kit.CloseView();
+        var slot = Kit.SlotOf("item_propeller_01_s");
+        Kit.Slot(slot);
+        Kit.Slot(slot);
+        Kit.Tap("Propeller");
+        Kit.Tap("TenkeyOkBtn");
+        Close(262);
+        Kit.Slot(slot);
+        Kit.Tap("Propeller");
+        foreach (var digit in "2010") Taps("TenkeyBtn" + digit);
+        Kit.Tap("TenkeyOkBtn");
+        Assert.True(Shown("Lamp1"));
+        Kit.Run(1.6f);
+        Assert.True(Kit.Get<SpriteRenderer>("PropellerFixed").enabled);
+        Close(213);
+        Cleared("false", "51829");
+    }
+
+    [Fact]
+    public void Stage18OpensTheShelfBoxAndTheBag()
+    {
+        Kit.Load<GM_St18>(18, "", "Shelf0: Item0 Item3; SokoShelf: SokoShelfBox BagClose Item1 Item2; SokoShelfBox: " +
+            Names("TenkeyBtn", 4) + " TenkeyOkBtn; " + Radio(), Diary + "item_book_18_01_s: Book0 Book1",
+            RadioFields + "Item=Item0,Item1,Item2,Item3; BagObj=Bag0,Bag1; SokoShelfBoxObj=SokoShelfBox; TenkeyBtn=" + Names("TenkeyBtn", 4, ","),
+            Saved("false", "51829"), () =>
+            {
+                Nest("SokoShelfBoxOpenObj", "SokoShelf", "Item1");
+                Kit.Get<SpriteRenderer>("Item2").enabled = Kit.Obj("Item2").collider2D.enabled = false;
+            });
+        Close(214, 215);
+        Kit.Tap("SwichBoard1");
+        Kit.Tap("Lever0");
+        Close(194);
+        Kit.Tap("Ragio");
+        Taps("RagioBtn9");
+        Kit.CloseView();
+        Assert.Equal("51828", Dials());
+        Kit.Tap("SokoShelf");
+        Kit.Tap("SokoShelfBox");
+        foreach (var (dial, turns) in new[] { (0, 6), (1, 1), (3, 6) }) Taps("TenkeyBtn" + dial, turns);
+        Kit.Tap("TenkeyOkBtn");
+        Kit.Run(1.1f);
+        Assert.True(Shown("SokoShelfBoxOpenObj"));
+        Kit.Tap("Item1");
+        Close(180);
+        Kit.Tap("BagClose");
+        Close(216);
+        Kit.Tap("SokoShelf");
+        Kit.Select("item_key_01_s");
+        Kit.Tap("BagClose");
+        Assert.True(Shown("Bag1"));
+        Kit.Tap("Item2");
+        Close(217);
+        Cleared("true", "51828");
+    }
+
+    [Fact]
+    public void Stage19OpensTheManholeAndReadsTheSeaMap()
+    {
+        Kit.Load<GM_St19>(19, "BG8: Item1", "Shelf0: Item0; Manhole: ManholeTenkey Item2 Bottle0 Bottle1 Item3; ManholeTenkey: " +
+            Names("TenkeyBtn", 6) + " TenkeyOkBtn; " + Radio(), Diary + "item_bottle_s: SeaMap",
+            RadioFields + "Item=Item0,Item1,Item2,Item3; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
+            "; Number=Number0,Number1,Number2; BottleObj=Bottle0,Bottle1; SeMapObjs=SeaMap0,SeaMap1",
+            Saved("true", "51828"), () => Kit.Obj("Item2").collider2D.enabled = Kit.Obj("Item3").collider2D.enabled = false);
+        Assert.True(!Shown("Lever0") && Shown("Lever1") && Shown("RadioDisplay0"));
+        Close(218, 219, 220);
+        Kit.Tap("Manhole");
+        Kit.Tap("ManholeTenkey");
+        Taps("TenkeyBtn0", 2);
+        Taps("TenkeyBtn4", 5);
+        Kit.Tap("TenkeyOkBtn");
+        Assert.Equal("sea", string.Concat(Enumerable.Range(0, 3).Select(i => Kit.Get<tk2dSprite>("Number" + i).spriteName)));
+        Kit.Run(2.2f);
+        Kit.Tap("Item2");
+        Close(221);
+        Kit.Tap("Bottle0");
+        Close(222);
+        Kit.Tap("Manhole");
+        Kit.Select("item_glove_s");
+        Kit.Tap("Bottle0");
+        Kit.Tap("Bottle1");
+        Kit.Tap("Item3");
+        Close(223);
+        var slot = Kit.SlotOf("item_bottle_s");
+        Kit.Slot(slot);
+        Kit.Slot(slot);
+        Kit.Tap("SeaMap");
+        Assert.True(Shown("SeaMap0"));
+        Close(224);
+        Cleared("true", "51828");
+    }
+
+    static void Load20(string saved)
+    {
+        Kit.Load<GM_St20>(20, "BG8: Item0 Item4 Crack0 Crack1", "Shelf0: Item1 Item2 TramHint CrackUp0 CrackUp1; Manhole: ManholeTenkey Item3; " +
+            "ManholeTenkey: " + Names("TenkeyBtn", 6) + " TenkeyOkBtn; " + Radio(" Mic"), Diary + "item_metal_01_s: Metal0; item_metal_02_s: Metal1",
+            RadioFields + "Item=Item0,Item1,Item2,Item3,Item4; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
+            "; Number=Number0,Number1,Number2", saved, () =>
+            {
+                Kit.Obj("Item3").collider2D.enabled = false;
+                Kit.Obj("RadioObj").SetActive(false);
+                Kit.Obj("MicLamp1").SetActive(false);
+            });
+        Close(225, 226);
+    }
+
+    /// <summary>Opens the manhole (after one wrong code), takes the boat key and closes its line: Result loads with the ending saved.</summary>
+    static void Escape(string ending)
+    {
+        Kit.Tap("Manhole");
+        Kit.Tap("ManholeTenkey");
+        Kit.Tap("TenkeyOkBtn");
+        Close(262);
+        Kit.Tap("ManholeTenkey");
+        Taps("TenkeyBtn0");
+        Taps("TenkeyBtn4", 2);
+        Taps("TenkeyBtn2", 3);
+        Kit.Tap("TenkeyOkBtn");
+        Kit.Run(2.2f);
+        Kit.Tap("Item3");
+        Close(232);
+        Kit.Run(1.2f);
+        Assert.Equal("Result", Application.loadedLevelName);
+        Assert.Equal(ending, PlayerPrefs.GetString("AllClear"));
+        Assert.Equal(20, PlayerPrefs.GetInt("ClearStageNo", 0));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Stage20EndsBadWithoutTheRadioTalkAndWellAfterIt()
+    {
+        Load20(Saved("true", "51828"));
+        Escape("Bad");
+
+        Load20(Saved("false", "51828"));
+        Kit.Tap("Ragio");
+        Taps("RagioBtn4");
+        Kit.Tap("Mic");
+        Assert.False(Shown("RadioObj"));
+        Kit.CloseView();
+        Kit.Tap("SwichBoard1");
+        Kit.Tap("Lever0");
+        Close(194);
+        Assert.True(Shown("MicLamp1"));
+        Kit.Tap("Ragio");
+        Kit.Tap("Mic");
+        Assert.True(Shown("RadioObj"));
+        Close(Enumerable.Range(235, 24).ToArray());
+        Assert.False(Shown("RadioObj"));
+        Escape("True");
+    }
+}
