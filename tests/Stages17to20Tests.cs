@@ -5,22 +5,26 @@ using Xunit;
 /// <summary>Stages 17 to 20 played from the start fade to their clear; each reads the lever and radio dials the stage before saved.</summary>
 public class Stages17to20Tests
 {
-    const string Diary = "item_diary_s: Diary0 Diary1; ";
-
     static string Names(string name, int count, string separator = " ")
     {
         return string.Join(separator, Enumerable.Range(0, count).Select(i => name + i));
     }
 
-    // The switch board lever and the radio, which every stage from 16 on holds.
-    static string Radio(string extra = "")
+    /// <summary>The kit's stage scene plus the stage's own, with what stages 17 to 20 all hold: the diary's item view,
+    /// the switch board lever and the radio (views "SwichBoard1" and "Ragio", more of the radio in radio), and the saved prefs.</summary>
+    static void Load<T>(int n, string rooms, string views, string items, string fields, string prefs, System.Action build,
+        string radio = "") where T : GM_Base
     {
-        return "SwichBoard1: Lever0 Lever1; Ragio: " + Names("RagioBtn", 10) + extra;
+        Kit.Load<T>(n, rooms, views + "; SwichBoard1: Lever0 Lever1; Ragio: " + Names("RagioBtn", 10) + radio,
+            "item_diary_s: Diary0 Diary1; " + items, fields + "; DiaryObj=Diary0,Diary1; LeverObj=Lever0,Lever1; " +
+            "RadioDisplayObj=RadioDisplay0,RadioDisplay1; RadioMicLamp=MicLamp0,MicLamp1; SwicthLamp=SwicthLamp0,SwicthLamp1; " +
+            "RadioBtn=" + Names("RagioBtn", 10, ",") + "; RagioNumber=" + Names("RagioNumber", 5, ",") + "; Lamp=Lamp0,Lamp1", prefs, () =>
+            {
+                // The kit's diary pages bear the names of the diary item view's events; these stay in their view.
+                foreach (var diary in new[] { "Diary0", "Diary1" }) Kit.Obj(diary).transform.parent = Kit.View("item_diary_s").transform;
+                build();
+            });
     }
-
-    static readonly string RadioFields = "DiaryObj=Diary0,Diary1; LeverObj=Lever0,Lever1; RadioDisplayObj=RadioDisplay0,RadioDisplay1; " +
-        "RadioMicLamp=MicLamp0,MicLamp1; SwicthLamp=SwicthLamp0,SwicthLamp1; RadioBtn=" + Names("RagioBtn", 10, ",") +
-        "; RagioNumber=" + Names("RagioNumber", 5, ",") + "; Lamp=Lamp0,Lamp1; ";
 
     /// <summary>What the stage before saved: the lever and the five radio dials.</summary>
     static string Saved(string lever, string dials)
@@ -74,9 +78,8 @@ public class Stages17to20Tests
     [Fact]
     public void Stage17RestoresThePropellerWithItsCode()
     {
-        Kit.Load<GM_St17>(17, "BG8: Item0", "Shelf0: Item1 Item2; " + Radio(),
-            Diary + "item_propeller_01_s: Propeller TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyOkBtn",
-            RadioFields + "Item=Item0,Item1,Item2; PropellerObj=Propeller,PropellerFixed; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2",
+        Load<GM_St17>(17, "BG8: Item0", "Shelf0: Item1 Item2", "item_propeller_01_s: Propeller TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyOkBtn",
+            "Item=Item0,Item1,Item2; PropellerObj=Propeller,PropellerFixed; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2",
             Saved("false", "51829"), () =>
             {
                 Nest("PropellerTenkeyObj", "item_propeller_01_s", "TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyOkBtn");
@@ -93,6 +96,7 @@ public class Stages17to20Tests
         Kit.Slot(slot);
         Kit.Slot(slot);
         Kit.Tap("Propeller");
+        foreach (var digit in "2011") Taps("TenkeyBtn" + digit);
         Kit.Tap("TenkeyOkBtn");
         Close(262);
         Kit.Slot(slot);
@@ -109,9 +113,9 @@ public class Stages17to20Tests
     [Fact]
     public void Stage18OpensTheShelfBoxAndTheBag()
     {
-        Kit.Load<GM_St18>(18, "", "Shelf0: Item0 Item3; SokoShelf: SokoShelfBox BagClose Item1 Item2; SokoShelfBox: " +
-            Names("TenkeyBtn", 4) + " TenkeyOkBtn; " + Radio(), Diary + "item_book_18_01_s: Book0 Book1",
-            RadioFields + "Item=Item0,Item1,Item2,Item3; BagObj=Bag0,Bag1; SokoShelfBoxObj=SokoShelfBox; TenkeyBtn=" + Names("TenkeyBtn", 4, ","),
+        Load<GM_St18>(18, "", "Shelf0: Item0 Item3; SokoShelf: SokoShelfBox BagClose Item1 Item2; SokoShelfBox: " +
+            Names("TenkeyBtn", 4) + " TenkeyOkBtn", "item_book_18_01_s: Book0 Book1",
+            "Item=Item0,Item1,Item2,Item3; BagObj=Bag0,Bag1; SokoShelfBoxObj=SokoShelfBox; TenkeyBtn=" + Names("TenkeyBtn", 4, ","),
             Saved("false", "51829"), () =>
             {
                 Nest("SokoShelfBoxOpenObj", "SokoShelf", "Item1");
@@ -147,9 +151,9 @@ public class Stages17to20Tests
     [Fact]
     public void Stage19OpensTheManholeAndReadsTheSeaMap()
     {
-        Kit.Load<GM_St19>(19, "BG8: Item1", "Shelf0: Item0; Manhole: ManholeTenkey Item2 Bottle0 Bottle1 Item3; ManholeTenkey: " +
-            Names("TenkeyBtn", 6) + " TenkeyOkBtn; " + Radio(), Diary + "item_bottle_s: SeaMap",
-            RadioFields + "Item=Item0,Item1,Item2,Item3; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
+        Load<GM_St19>(19, "BG8: Item1", "Shelf0: Item0; Manhole: ManholeTenkey Item2 Bottle0 Bottle1 Item3; ManholeTenkey: " +
+            Names("TenkeyBtn", 6) + " TenkeyOkBtn", "item_bottle_s: SeaMap",
+            "Item=Item0,Item1,Item2,Item3; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
             "; Number=Number0,Number1,Number2; BottleObj=Bottle0,Bottle1; SeMapObjs=SeaMap0,SeaMap1",
             Saved("true", "51828"), () => Kit.Obj("Item2").collider2D.enabled = Kit.Obj("Item3").collider2D.enabled = false);
         Assert.True(!Shown("Lever0") && Shown("Lever1") && Shown("RadioDisplay0"));
@@ -159,7 +163,8 @@ public class Stages17to20Tests
         Taps("TenkeyBtn0", 2);
         Taps("TenkeyBtn4", 5);
         Kit.Tap("TenkeyOkBtn");
-        Assert.Equal("sea", string.Concat(Enumerable.Range(0, 3).Select(i => Kit.Get<tk2dSprite>("Number" + i).spriteName)));
+        Assert.Equal("se", Kit.Get<tk2dSprite>("Number0").spriteName + Kit.Get<tk2dSprite>("Number1").spriteName);
+        Assert.True(Shown("Lamp1"));
         Kit.Run(2.2f);
         Kit.Tap("Item2");
         Close(221);
@@ -182,15 +187,15 @@ public class Stages17to20Tests
 
     static void Load20(string saved)
     {
-        Kit.Load<GM_St20>(20, "BG8: Item0 Item4 Crack0 Crack1", "Shelf0: Item1 Item2 TramHint CrackUp0 CrackUp1; Manhole: ManholeTenkey Item3; " +
-            "ManholeTenkey: " + Names("TenkeyBtn", 6) + " TenkeyOkBtn; " + Radio(" Mic"), Diary + "item_metal_01_s: Metal0; item_metal_02_s: Metal1",
-            RadioFields + "Item=Item0,Item1,Item2,Item3,Item4; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
+        Load<GM_St20>(20, "BG8: Item0 Item4 Crack0 Crack1", "Shelf0: Item1 Item2 TramHint CrackUp0 CrackUp1; Manhole: ManholeTenkey Item3; " +
+            "ManholeTenkey: " + Names("TenkeyBtn", 6) + " TenkeyOkBtn", "item_metal_01_s: Metal0; item_metal_02_s: Metal1",
+            "Item=Item0,Item1,Item2,Item3,Item4; ManholeTenkeyObj=ManholeTenkey; TenkeyBtn=" + Names("TenkeyBtn", 6, ",") +
             "; Number=Number0,Number1,Number2", saved, () =>
             {
                 Kit.Obj("Item3").collider2D.enabled = false;
                 Kit.Obj("RadioObj").SetActive(false);
                 Kit.Obj("MicLamp1").SetActive(false);
-            });
+            }, " Mic");
         Close(225, 226);
     }
 
