@@ -18,12 +18,7 @@ public class Stages17to20Tests
         Kit.Load<T>(n, rooms, views + "; SwichBoard1: Lever0 Lever1; Ragio: " + Names("RagioBtn", 10) + radio,
             "item_diary_s: Diary0 Diary1; " + items, fields + "; DiaryObj=Diary0,Diary1; LeverObj=Lever0,Lever1; " +
             "RadioDisplayObj=RadioDisplay0,RadioDisplay1; RadioMicLamp=MicLamp0,MicLamp1; SwicthLamp=SwicthLamp0,SwicthLamp1; " +
-            "RadioBtn=" + Names("RagioBtn", 10, ",") + "; RagioNumber=" + Names("RagioNumber", 5, ",") + "; Lamp=Lamp0,Lamp1", prefs, () =>
-            {
-                // The kit's diary pages bear the names of the diary item view's events; these stay in their view.
-                foreach (var diary in new[] { "Diary0", "Diary1" }) Kit.Obj(diary).transform.parent = Kit.View("item_diary_s").transform;
-                build();
-            });
+            "RadioBtn=" + Names("RagioBtn", 10, ",") + "; RagioNumber=" + Names("RagioNumber", 5, ",") + "; Lamp=Lamp0,Lamp1", prefs, build);
     }
 
     /// <summary>What the stage before saved: the lever and the five radio dials.</summary>
