@@ -5,12 +5,12 @@ using Xunit;
 /// <summary>Stages 5 to 8, each played from the start fade to its clear, with one harmless mistake.</summary>
 public class Stages5to8Tests
 {
-    /// <summary>Loads the stage; its diary view holds the cover Diary0 and page Diary1 (not the kit's diary pages so named).</summary>
+    /// <summary>Loads the stage; its diary view holds the cover Diary0 and the first page Diary1, hidden under it.</summary>
     static T Load<T>(int n, string rooms, string views, string items, string fields, Action build) where T : GM_Base
     {
         return Kit.Load<T>(n, rooms, views, "item_diary_s: Diary0 Diary1; " + items, fields, build: () =>
         {
-            Under(Kit.View("item_diary_s"), "Diary0", "Diary1");
+            Kit.Obj("Diary1").SetActive(false);
             build();
         });
     }
@@ -51,12 +51,6 @@ public class Stages5to8Tests
         foreach (var line in lines) { Assert.Equal(line, Kit.Line); Kit.CloseText(); }
     }
 
-    /// <summary>The close-up close button: it notes the parent view to come back to, then closes.</summary>
-    static void Close()
-    {
-        Kit.Press("UpCloseBtn", () => { Kit.UI.GimmicUnDispNameDelete(); Kit.UI.GimmicUnDisp(); });
-    }
-
     /// <summary>Turns the diary's page and closes the page with its Close button, the only way out.</summary>
     static void ReadDiary()
     {
@@ -95,7 +89,7 @@ public class Stages5to8Tests
         Lines(69);
         Taps("Shelf0", "Item2");
         Lines(72);
-        Close();
+        Kit.CloseView();
 
         Use("item_sketchbook_s");
         Taps("SketchBook0", "SketchBook1");
@@ -142,7 +136,7 @@ public class Stages5to8Tests
         Lines(78);
         Kit.Tap("Item2");
         Lines(79);
-        Close();
+        Kit.CloseView();
 
         Kit.Select("item_green_bottle_s");
         Kit.Select("item_metz_s");
@@ -198,7 +192,7 @@ public class Stages5to8Tests
         Kit.Run(0.6f);
         Kit.Tap("Item1");
         Lines(95);
-        Close();
+        Kit.CloseView();
 
         Taps("Shelf3", "WoodBox", "WoodBoxTenkey");
         Dial("0 0 0 1 1 1 2 2 2 2 2 3 3");
@@ -207,8 +201,8 @@ public class Stages5to8Tests
         Kit.Tap("Item2");
         Lines(97);
         Assert.True(Kit.Obj("WoodBoxUp").activeInHierarchy);
-        Close();
-        Close();
+        Kit.CloseView();
+        Kit.CloseView();
 
         foreach (var bond in new[] { "Bond0", "Bond1" })
         {
@@ -255,7 +249,7 @@ public class Stages5to8Tests
 
         Taps("Cabinet", "CabinetUp0", "Item0");
         Lines(111);
-        Close();
+        Kit.CloseView();
         Use("item_calculator_s");
         Kit.Tap("Calculator");
         Assert.True(Kit.Get<SpriteRenderer>("Hole1").enabled);
@@ -264,7 +258,7 @@ public class Stages5to8Tests
         Lines(117);
         Taps("Shelf0", "Item1");
         Lines(112);
-        Close();
+        Kit.CloseView();
 
         Taps("ToolBox", "ToolBoxTenkey");
         Dial("0 0 0 0 5 5 6 3");
@@ -274,7 +268,7 @@ public class Stages5to8Tests
         Lines(113);
         Kit.Tap("Item3");
         Lines(113);
-        Close();
+        Kit.CloseView();
 
         Use("item_plier_l_s");
         Kit.Select("item_plier_r_s");
