@@ -1,21 +1,9 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Stages 1 to 4 played from the start fade to the clear button, and the room of GameManager.</summary>
 public class Stages1to4Tests
 {
-    /// <summary>A stage scene of the kit; its arrows are NGUI sprites, as the stages ask.</summary>
-    static T Load<T>(int n, string rooms, string views, string items, string fields, Action build = null) where T : GM_Base
-    {
-        return Kit.Load<T>(n, rooms, views, items, fields, build: () =>
-        {
-            Kit.Get<UISprite>("LeftBtn");
-            Kit.Get<UISprite>("RightBtn");
-            build?.Invoke();
-        });
-    }
-
     static void Tap(params string[] names) { foreach (var name in names) Kit.Tap(name); }
 
     /// <summary>Reads each line in turn and closes it with the text close button.</summary>
@@ -27,9 +15,6 @@ public class Stages1to4Tests
             Kit.CloseText();
         }
     }
-
-    /// <summary>The close button of a close-up: it keeps the parent view's name, then closes.</summary>
-    static void CloseView() { Kit.Press("UpCloseBtn", () => { Kit.UI.GimmicUnDispNameDelete(); Kit.UI.GimmicUnDisp(); }); }
 
     static void Clears()
     {
@@ -57,9 +42,9 @@ public class Stages1to4Tests
     [Fact]
     public void Stage1IntroThenNeedleAndDisinfectantClear()
     {
-        Load<GM_St1>(1, "", "Shelf0: Drawer0 DrawerUp0 Item0; Shelf1: Bottle0 Item1", "",
+        Kit.Load<GM_St1>(1, "", "Shelf0: Drawer0 DrawerUp0 Item0; Shelf1: Bottle0 Item1", "",
             "Item=Item0,Item1; Bottle=Bottle0,Bottle1; St1BG=St1BG0,St1BG1; InfoObj=Info; Toolbar_TObj=Toolbar_T",
-            () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
+            build: () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
         Kit.Run(1f);
         Read(0);
         Kit.Run(0.6f);
@@ -69,13 +54,14 @@ public class Stages1to4Tests
         Assert.True(Kit.Obj("Info").activeSelf);
         for (int line = 2; line <= 19; line++) Read(line);
 
+        // Mistake: the disinfectant before the bottle is tipped over; its collider is still off.
         Tap("Shelf1", "Item1");
         Assert.Equal(-1, Kit.Line);
         Tap("Bottle0");
         Assert.True(Kit.Obj("Bottle1").activeSelf);
         Tap("Item1");
         Read(21);
-        CloseView();
+        Kit.CloseView();
         Tap("Shelf0", "Drawer0");
         Assert.True(Kit.Obj("Schale").activeSelf);
         Tap("Item0");
@@ -88,8 +74,8 @@ public class Stages1to4Tests
     [Fact]
     public void Stage2VineScissorsBarSlideAndBandageClear()
     {
-        Load<GM_St2>(2, "BG0: Item0", "Ivy: IvyUp MedicineBoxTenkey MedicineBoxUp0 MedicineBoxUp1 Item1; MedicineBoxTenkey:", "",
-            "Item=Item0,Item1; TenkeyBar=Bar0,Bar1,Bar2", () =>
+        Kit.Load<GM_St2>(2, "BG0: Item0", "Ivy: IvyUp MedicineBoxTenkey MedicineBoxUp0 MedicineBoxUp1 Item1; MedicineBoxTenkey:", "",
+            "Item=Item0,Item1; TenkeyBar=Bar0,Bar1,Bar2", build: () =>
             {
                 Kit.Obj("MedicineBoxTenkey").GetComponent<Collider2D>().enabled = false;
                 for (int i = 0; i < 3; i++)
@@ -107,6 +93,7 @@ public class Stages1to4Tests
 
         Tap("Item0");
         Read(29);
+        // Mistake: the vine with the scissors held but not in hand.
         Tap("Ivy", "IvyUp");
         Read(28);
         Tap("Ivy");
@@ -131,13 +118,13 @@ public class Stages1to4Tests
     [Fact]
     public void Stage3WeightsLettersWrongCodeThenMapClear()
     {
-        Load<GM_St3>(3, "BG0: Item1 Item2 MapBox",
+        Kit.Load<GM_St3>(3, "BG0: Item1 Item2 MapBox",
             "Shelf0: Drawer1 DrawerUp1 Item0; Shelf3: Weight; Weight: WightDish WeightBase ItemTriangle ItemSquare ItemStar; " +
             "MapBox: MapBoxTenkey MapHint Item3; MapBoxTenkey: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn3 TenkeyBtn4 TenkeyBtn5 TenkeyOkBtn",
             "item_weight_triangle_s: WeightTriangleObj; item_weight_square_s: WeightSquareObj; item_weight_star_s: WeightStarObj",
             "Item=Item0,Item1,Item2,Item3; ItemBottle=ItemTriangle,ItemSquare,ItemStar; WeightBaseObj=WeightBase; " +
             "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5; Number=Number0,Number1,Number2; " +
-            "Lamp=Lamp0,Lamp1; MapHintObj=MapHint; MapBoxTenkeyObj=MapBoxTenkey", () =>
+            "Lamp=Lamp0,Lamp1; MapHintObj=MapHint; MapBoxTenkeyObj=MapBoxTenkey", build: () =>
             {
                 Kit.Make<St3_NeedleAnimation>("WeightAnim", fields: "GM=GameManager");
                 Kit.Obj("Item0").GetComponent<SpriteRenderer>().enabled = false;
@@ -149,7 +136,7 @@ public class Stages1to4Tests
         Read(32, 33, 34, 35, 36, 37);
         Tap("Shelf0", "Drawer1", "Item0");
         Read(38);
-        CloseView();
+        Kit.CloseView();
         Tap("Item1");
         Read(38);
         Tap("Item2");
@@ -169,10 +156,11 @@ public class Stages1to4Tests
             Tap("Weight", "Item" + weight);
             needle.NeedleAnimationBackEnd();
             Assert.NotEqual(-1, Kit.SlotOf("item_weight_" + weight.ToLower() + "_s"));
-            CloseView();
+            Kit.CloseView();
         }
-        CloseView();
+        Kit.CloseView();
 
+        // Mistake: OK on the wrong code.
         Tap("MapBox", "MapBoxTenkey", "TenkeyOkBtn");
         Read(262);
         Tap("MapBoxTenkey");
@@ -193,10 +181,10 @@ public class Stages1to4Tests
     [Fact]
     public void Stage4MapTutorialChopsticksAndDiaryClear()
     {
-        var gm = Load<GM_St4>(4, "BG3: Shelf0 Shelf1; BG4: Fence Door Rock", "Shelf0: Item0 Item2; Shelf1: ShelfSlider Item1",
+        var gm = Kit.Load<GM_St4>(4, "BG3: Shelf0 Shelf1; BG4: Fence Door Rock", "Shelf0: Item0 Item2; Shelf1: ShelfSlider Item1",
             "item_diary_s: DiaryTenkey0 Bar0 Bar1 Bar2 Bar3 Bar4 Bar5 Diary0 Diary1; item_hashi_s: Hashi; item_hashioki_s: Hashioki",
             "Item=Item0,Item1,Item2; DiaryObj=Diary0,Diary1; DiaryTenkeyObj=DiaryTenkey0,DiaryTenkey1; " +
-            "BarObj=Bar0,Bar1,Bar2,Bar3,Bar4,Bar5; BarBtnObj=BarBtn0,BarBtn1,BarBtn2,BarBtn3,BarBtn4,BarBtn5; FenceAnime=Fence", () =>
+            "BarObj=Bar0,Bar1,Bar2,Bar3,Bar4,Bar5; BarBtnObj=BarBtn0,BarBtn1,BarBtn2,BarBtn3,BarBtn4,BarBtn5; FenceAnime=Fence", build: () =>
             {
                 Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false;
                 // The lines' blocker lies under the close-ups: their taps go on while a line shows (TextForcingClose).
@@ -220,16 +208,17 @@ public class Stages1to4Tests
         Assert.Equal(Kit.Slots - 1, Kit.SlotOf("item_diary_s"));
         Tap("Item2");
         Read(59);
-        CloseView();
+        Kit.CloseView();
         Tap("Shelf1", "ShelfSlider");
         Kit.Run(0.6f);
         Tap("Item1");
         Read(56);
-        CloseView();
+        Kit.CloseView();
 
         int hashi = Kit.SlotOf("item_hashi_s");
         Kit.Slot(hashi);
         Kit.Slot(hashi);
+        // Mistake: the chopsticks tapped without their rest in hand.
         Tap("Hashi");
         Assert.Equal(hashi, Kit.SlotOf("item_hashi_s"));
         Kit.Select("item_hashioki_s");
@@ -275,7 +264,7 @@ public class Stages1to4Tests
         Tap("Cap0");
         Kit.Run(1.1f);
         Assert.Equal(0f, fill.color.a);
-        CloseView();
+        Kit.CloseView();
 
         Tap("Toilet", "Code");
         Kit.Run(0.6f);
@@ -289,7 +278,7 @@ public class Stages1to4Tests
         Assert.True(Kit.Obj("Cover0").activeSelf);
         Tap("Cover0");
         Assert.True(Kit.Obj("Cover1").activeSelf);
-        CloseView();
+        Kit.CloseView();
 
         var cover = Kit.Obj("TankCover").transform;
         var rest = cover.localPosition;
@@ -298,13 +287,13 @@ public class Stages1to4Tests
         Assert.Equal(355f, cover.localEulerAngles.z);
         Tap("TankCover");
         Assert.Equal(rest, cover.localPosition);
-        CloseView();
+        Kit.CloseView();
 
         Tap("Bed_B", "Sheet0");
         Assert.True(Kit.Obj("Sheet1").activeSelf);
         Tap("Sheet1");
         Assert.True(Kit.Obj("Sheet0").activeSelf);
-        CloseView();
+        Kit.CloseView();
 
         Tap("Pillow");
         Assert.Equal(3.7f, Kit.Obj("Pillow").transform.localPosition.y);
