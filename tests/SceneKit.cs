@@ -75,7 +75,7 @@ public static class Kit
         Make<InputEventTrigger>("Input", "Input").taplayers = -1;
         Make<SavetoSaver>("SavetoSaver");
         Make<AdManager>("AdManager");
-        foreach (var (tag, z) in new[] { ("UpCollider", -1), ("TextCollider", -4), ("MenuCollider", -5), ("MapCollider", -5),
+        foreach (var (tag, z) in new[] { ("UpCollider", -1), ("TextCollider", -1.5f), ("MenuCollider", -5), ("MapCollider", -5),
             ("HintCollider", -5), ("FeadCollider", -6) })
             Blocker(tag, tag, z);
         Blocker("MapCollider1", "Untagged", -5).SetActive(false);
@@ -180,6 +180,8 @@ public static class Kit
 
     static Vector3 Spot() { return new Vector3(10 * ++spots, 0, 0); }
 
+    /// <summary>A collider over the whole screen that takes the taps under it. The lines' one lies under the close-ups,
+    /// whose taps go on while a line shows (TextForcingClose).</summary>
     static GameObject Blocker(string name, string tag, float z)
     {
         var blocker = Obj(name, tag);

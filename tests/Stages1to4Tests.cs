@@ -184,12 +184,8 @@ public class Stages1to4Tests
         var gm = Kit.Load<GM_St4>(4, "BG3: Shelf0 Shelf1; BG4: Fence Door Rock", "Shelf0: Item0 Item2; Shelf1: ShelfSlider Item1",
             "item_diary_s: DiaryTenkey0 Bar0 Bar1 Bar2 Bar3 Bar4 Bar5 Diary0 Diary1; item_hashi_s: Hashi; item_hashioki_s: Hashioki",
             "Item=Item0,Item1,Item2; DiaryObj=Diary0,Diary1; DiaryTenkeyObj=DiaryTenkey0,DiaryTenkey1; " +
-            "BarObj=Bar0,Bar1,Bar2,Bar3,Bar4,Bar5; BarBtnObj=BarBtn0,BarBtn1,BarBtn2,BarBtn3,BarBtn4,BarBtn5; FenceAnime=Fence", build: () =>
-            {
-                Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false;
-                // The lines' blocker lies under the close-ups: their taps go on while a line shows (TextForcingClose).
-                Kit.Obj("TextCollider").transform.localPosition = new Vector3(0, 0, -1.5f);
-            });
+            "BarObj=Bar0,Bar1,Bar2,Bar3,Bar4,Bar5; BarBtnObj=BarBtn0,BarBtn1,BarBtn2,BarBtn3,BarBtn4,BarBtn5; FenceAnime=Fence",
+            build: () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
         Read(48, 49, 50, 51, 52, 53, 54, 55);
         Assert.True(Kit.Obj("UpCollider").activeSelf);
         Kit.Press("MapBtn", () => { Kit.UI.MapBtnPush(); gm.MapBtnPush(); });
