@@ -219,7 +219,7 @@ public static class Kit
     }
 
     /// <summary>Fills serialized fields from "Field=Obj; Array=Obj0,Obj1", as the engine does from the scene.</summary>
-    public static void Fill(object target, string fields)
+    static void Fill(object target, string fields)
     {
         foreach (var (field, value) in Pairs(fields, '='))
         {
