@@ -141,7 +141,11 @@ public static class Kit
         Fill(ui, "info=Info; toolT=Toolbar_T; toolB=Toolbar_B; Tuto=Tuto; Rectangle=Rectangle; Fead=SceneFead; FeadBG=SceneFead; MoreApp=MoreApp");
     }
 
-    static string Names(string name, int count) { return string.Join(",", Enumerable.Range(0, count).Select(i => name + i)); }
+    /// <summary>Numbered names, "Name0,Name1,...", for a field list (or with " " for a layout).</summary>
+    public static string Names(string name, int count, string separator = ",")
+    {
+        return string.Join(separator, Enumerable.Range(0, count).Select(i => name + i));
+    }
 
     static List<KeyValuePair<string, string[]>> Layout(string layout)
     {
@@ -268,6 +272,16 @@ public static class Kit
     }
 
     public static void CloseText() { Press("TextCloseBtn", UI.TextUnDisp); }
+
+    /// <summary>Each line in turn is the one shown, and is closed with the text close button.</summary>
+    public static void Read(params int[] lines)
+    {
+        foreach (var line in lines)
+        {
+            Assert.Equal(line, Line);
+            CloseText();
+        }
+    }
     /// <summary>The close button of a close-up: it keeps the parent view's name, then closes (its two click targets).</summary>
     public static void CloseView()
     {
@@ -289,6 +303,13 @@ public static class Kit
 
     /// <summary>Selects the item in its slot (one press), as a player does before using it.</summary>
     public static void Select(string item) { Slot(SlotOf(item)); }
+
+    /// <summary>Selects the item, then opens its view with a second press.</summary>
+    public static void Enlarge(string item)
+    {
+        Select(item);
+        Select(item);
+    }
 
     public static void Run(float seconds) { Engine.Run(seconds); }
 }

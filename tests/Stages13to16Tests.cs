@@ -20,11 +20,6 @@ public class Stages13to16Tests
         Kit.Obj(obj).SetActive(active);
     }
 
-    static string Names(string name, int count, string separator = ",")
-    {
-        return string.Join(separator, Enumerable.Range(0, count).Select(i => name + i));
-    }
-
     /// <summary>Taps each button the given times, waiting out the keypad's lock after each tap.</summary>
     static void Dial(params (string button, int times)[] taps)
     {
@@ -32,62 +27,54 @@ public class Stages13to16Tests
             for (int i = 0; i < times; i++) { Kit.Tap(button); Kit.Run(0.15f); }
     }
 
-    static void See(int line)
-    {
-        Assert.Equal(line, Kit.Line);
-        Kit.CloseText();
-    }
-
-    static void Enlarge(string item) { Kit.Select(item); Kit.Select(item); }
-
     [Fact]
     public void Stage13OpensTheDoorJoinsTheCompassAndOpensTheShelfBoxBy412()
     {
         Load<GM_St13>(13, "BG7: Item0 Shelf0 SokoShelf Rock",
             "Shelf0: Item1 Item2; SokoShelf: SokoShelfBox; SokoShelfBox: ShelfBoxHint SokoShelfBoxTenkey Item3; ShelfBoxHint: ; " +
-            "SokoShelfBoxTenkey: " + Names("TenkeyBtn", 6, " ") + " TenkeyOkBtn; Board: " + Names("BoardNail", 4, " "),
+            "SokoShelfBoxTenkey: " + Kit.Names("TenkeyBtn", 6, " ") + " TenkeyOkBtn; Board: " + Kit.Names("BoardNail", 4, " "),
             "item_memo_03_s: Circle0 Circle1; item_compass_s: Compass; item_pencil_s: Pencil",
-            "Item=" + Names("Item", 4) + "; Circleobj=Circle0,Circle1; TenkeyBtn=" + Names("TenkeyBtn", 6) + "; Number=" + Names("Number", 3) +
+            "Item=" + Kit.Names("Item", 4) + "; Circleobj=Circle0,Circle1; TenkeyBtn=" + Kit.Names("TenkeyBtn", 6) + "; Number=" + Kit.Names("Number", 3) +
             "; Lamp=Lamp0,Lamp1; BaseSwich=BaseSwich0; SokoShelfBoxTenkeyObj=SokoShelfBoxTenkey; ShelfBoxHintObj=ShelfBoxHint",
             () => Under("SokoShelfBoxOpenObj", "SokoShelfBox", false, "Item3"));
         Kit.Run(2.7f);
         Assert.False(Kit.Obj("DoorObj").activeSelf);
-        See(157);
-        See(158);
+        Kit.Read(157);
+        Kit.Read(158);
         Kit.Tap("Item0");
-        See(95);
+        Kit.Read(95);
         Kit.Tap("Shelf0");
         Kit.Tap("Item1");
-        See(161);
+        Kit.Read(161);
         Kit.Tap("Item2");
-        See(160);
-        Enlarge("item_compass_s");
+        Kit.Read(160);
+        Kit.Enlarge("item_compass_s");
         Kit.Select("item_pencil_s");
         Kit.Tap("Compass");
-        See(162);
-        Enlarge("item_memo_03_s");
+        Kit.Read(162);
+        Kit.Enlarge("item_memo_03_s");
         Kit.Select("item_compass_02_s");
         Kit.Tap("Circle0");
         Kit.Tap("Circle1");
         Kit.Run(0.9f);
         Assert.Equal(1f, Kit.Get<SpriteRenderer>("Circle1").color.a);
-        See(163);
+        Kit.Read(163);
         Kit.CloseView();
 
         Kit.Tap("SokoShelf");
         Kit.Tap("SokoShelfBox");
         Kit.Tap("ShelfBoxHint");
-        See(159);
+        Kit.Read(159);
         Kit.Tap("SokoShelfBoxTenkey");
         Kit.Tap("TenkeyOkBtn");
-        See(262);
+        Kit.Read(262);
         Kit.Tap("SokoShelfBoxTenkey");
         Dial(("TenkeyBtn3", 6), ("TenkeyBtn1", 1), ("TenkeyBtn2", 2), ("TenkeyOkBtn", 1));
         Assert.Equal("412", string.Concat(Enumerable.Range(0, 3).Select(i => Kit.Get<tk2dSprite>("Number" + i).spriteName)));
         Kit.Run(1f);
         Assert.True(Kit.Obj("Lamp1").activeSelf);
         Kit.Tap("Item3");
-        See(164);
+        Kit.Read(164);
         Kit.Run(1.1f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -97,10 +84,10 @@ public class Stages13to16Tests
     public void Stage14ShowsTheVirusOpensTheBoxByRBTRRAndTheBagByTheKey()
     {
         Load<GM_St14>(14, "BG7: Shelf0 SokoShelf Bag Rock",
-            "Shelf0: Item0; SokoShelf: SokoHaisenBoxTenkey Item1; SokoHaisenBoxTenkey: " + Names("TenkeyBtn", 4, " ") +
-            " TenkeyOkBtn; Bag: BagClose Item2; Board: " + Names("BoardNail", 4, " "),
+            "Shelf0: Item0; SokoShelf: SokoHaisenBoxTenkey Item1; SokoHaisenBoxTenkey: " + Kit.Names("TenkeyBtn", 4, " ") +
+            " TenkeyOkBtn; Bag: BagClose Item2; Board: " + Kit.Names("BoardNail", 4, " "),
             "item_book_01_s: Book0 Book1",
-            "Item=" + Names("Item", 3) + "; BookObj=Book0,Book1; TenkeyBtn=" + Names("TenkeyBtn", 4) + "; Lamp=Lamp0,Lamp1; " +
+            "Item=" + Kit.Names("Item", 3) + "; BookObj=Book0,Book1; TenkeyBtn=" + Kit.Names("TenkeyBtn", 4) + "; Lamp=Lamp0,Lamp1; " +
             "SokoHaisenBoxTenkeyObj=SokoHaisenBoxTenkey; BagObj=BagClose,BagOpen",
             () =>
             {
@@ -110,27 +97,27 @@ public class Stages13to16Tests
             });
         Kit.Run(0.4f);
         Assert.Equal(1f, Kit.Get<SpriteRenderer>("VirusUp").color.a);
-        for (int line = 165; line <= 178; line++) See(line);
+        for (int line = 165; line <= 178; line++) Kit.Read(line);
         Kit.Run(0.3f);
         Assert.False(Kit.Obj("VirusObj").activeSelf);
         Kit.Tap("Shelf0");
         Kit.Tap("Item0");
-        See(120);
-        Enlarge("item_book_01_s");
+        Kit.Read(120);
+        Kit.Enlarge("item_book_01_s");
         Kit.Tap("Book0");
-        See(179);
+        Kit.Read(179);
         Kit.CloseView();
 
         Kit.Tap("Bag");
         Kit.Tap("BagClose");
-        See(181);
+        Kit.Read(181);
         Kit.Tap("SokoShelf");
         Kit.Tap("SokoHaisenBoxTenkey");
         Dial(("TenkeyBtn1", 1), ("TenkeyBtn2", 1), ("TenkeyBtn0", 1), ("TenkeyBtn1", 2), ("TenkeyOkBtn", 1));
         Kit.Run(1f);
         Assert.True(Kit.Obj("Lamp1").activeSelf);
         Kit.Tap("Item1");
-        See(180);
+        Kit.Read(180);
         Kit.CloseView();
         Kit.Select("item_key_01_s");
         Kit.Tap("Bag");
@@ -138,7 +125,7 @@ public class Stages13to16Tests
         Assert.Equal(-1, Kit.SlotOf("item_key_01_s"));
         Kit.Tap("Item2");
         Assert.True(Kit.Obj("UpMike").activeSelf);
-        See(182);
+        Kit.Read(182);
         Kit.Run(1.1f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -148,12 +135,12 @@ public class Stages13to16Tests
     public void Stage15OpensTheToolBoxByKanaBuildsBothDriversAndPullsTheLever()
     {
         Load<GM_St15>(15, "BG7: Item0 Shelf0 ToolBox SwichBoard0 SwichBoard1 Rock",
-            "Shelf0: Item1; ToolBox: ToolBoxTenkey ToolBoxUp0 ToolBoxUp1 Item2; ToolBoxTenkey: " + Names("TenkeyBtn", 6, " ") +
-            " TenkeyOkBtn; Board: " + Names("BoardNail", 4, " ") + " BoardUp0 BoardUp1 Lever0",
+            "Shelf0: Item1; ToolBox: ToolBoxTenkey ToolBoxUp0 ToolBoxUp1 Item2; ToolBoxTenkey: " + Kit.Names("TenkeyBtn", 6, " ") +
+            " TenkeyOkBtn; Board: " + Kit.Names("BoardNail", 4, " ") + " BoardUp0 BoardUp1 Lever0",
             "item_driver_hundle_s: Hundle; item_driver_stick_minus_s: StickMinus; item_driver_stick_plus_s: StickPlus; " +
             "item_driver_minus_s: DriverMinus; item_driver_plus_s: DriverPlus",
-            "Item=" + Names("Item", 3) + "; TenkeyBtn=" + Names("TenkeyBtn", 6) + "; Number=" + Names("Number", 3) + "; Lamp=Lamp0,Lamp1; " +
-            "BoardNailObj=" + Names("BoardNail", 4) + "; GBoardNailObj=" + Names("GNail", 4) + "; Leverobj=Lever0,LeverOn; " +
+            "Item=" + Kit.Names("Item", 3) + "; TenkeyBtn=" + Kit.Names("TenkeyBtn", 6) + "; Number=" + Kit.Names("Number", 3) + "; Lamp=Lamp0,Lamp1; " +
+            "BoardNailObj=" + Kit.Names("BoardNail", 4) + "; GBoardNailObj=" + Kit.Names("GNail", 4) + "; Leverobj=Lever0,LeverOn; " +
             "SwicthLamp=SwitchLamp0,SwitchLamp1; ToolBoxTenkeyObj=ToolBoxTenkey",
             () =>
             {
@@ -163,15 +150,15 @@ public class Stages13to16Tests
                 Kit.Get<SpriteRenderer>("Item2").enabled = false;
             });
         Assert.True(Kit.Obj("RadioObj").activeSelf);
-        See(183);
+        Kit.Read(183);
         Assert.False(Kit.Obj("RadioObj").activeSelf);
-        See(184);
-        See(185);
+        Kit.Read(184);
+        Kit.Read(185);
         Kit.Tap("Item0");
-        See(95);
+        Kit.Read(95);
         Kit.Tap("Shelf0");
         Kit.Tap("Item1");
-        See(187);
+        Kit.Read(187);
         Kit.CloseView();
         Kit.Tap("ToolBox");
         Kit.Tap("ToolBoxTenkey");
@@ -180,11 +167,11 @@ public class Stages13to16Tests
         Kit.Run(1f);
         Assert.True(Kit.Obj("ToolBoxUp1").activeSelf);
         Kit.Tap("Item2");
-        See(189);
-        Enlarge("item_driver_stick_minus_s");
+        Kit.Read(189);
+        Kit.Enlarge("item_driver_stick_minus_s");
         Kit.Select("item_driver_hundle_s");
         Kit.Tap("StickMinus");
-        See(191);
+        Kit.Read(191);
         Kit.CloseView();
 
         Kit.Tap("SwichBoard0");
@@ -192,22 +179,22 @@ public class Stages13to16Tests
         Kit.Tap("BoardNail1");
         Kit.Tap("BoardNail2");
         Kit.Tap("BoardNail0");
-        See(193);
+        Kit.Read(193);
         Kit.Select("item_driver_minus_s");
         Kit.Tap("DriverMinus");
-        See(192);
-        Enlarge("item_driver_stick_minus_s");
+        Kit.Read(192);
+        Kit.Enlarge("item_driver_stick_minus_s");
         Kit.Tap("StickMinus");
         Kit.Select("item_driver_hundle_s");
         Kit.Tap("StickPlus");
-        See(190);
+        Kit.Read(190);
         Kit.Select("item_driver_plus_s");
         Kit.Tap("BoardNail0");
         Kit.Tap("BoardNail3");
         Kit.Tap("BoardUp0");
         Kit.Tap("Lever0");
         Assert.True(Kit.Obj("LeverOn").activeSelf);
-        See(194);
+        Kit.Read(194);
         Kit.Run(1.1f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -218,12 +205,12 @@ public class Stages13to16Tests
     {
         Load<GM_St16>(16, "BG7: Item0 Shelf0 SokoShelf Ragio Rock Boat",
             "Shelf0: Item1 Item2; SokoShelf: SokoShelfBox; SokoShelfBox: SokoShelfBoxTenkey Item3; SokoShelfBoxTenkey: " +
-            Names("Blockbtn", 9, " ") + " Block0 Block1 Block2; Ragio: Lever0 Lever1 DisplayOn; RagioUp: " +
-            Names("RagioBtn", 10, " "),
+            Kit.Names("Blockbtn", 9, " ") + " Block0 Block1 Block2; Ragio: Lever0 Lever1 DisplayOn; RagioUp: " +
+            Kit.Names("RagioBtn", 10, " "),
             "",
-            "Item=" + Names("Item", 4) + "; BlockbtnObj=" + Names("Blockbtn", 9) + "; BlockObj=" + Names("Block", 3) + "; RockObj=Rock,RockBroken; " +
-            "LeverObj=Lever0,Lever1; RadioDisplayObj=RadioDisplay0,RadioDisplay1; RadioMicLamp=MicLamp0; RadioBtn=" + Names("RagioBtn", 10) +
-            "; RagioNumber=" + Names("RagioNumber", 5) + "; SwicthLamp=SwitchLamp0,SwitchLamp1; SokoShelfBoxTenkeyObj=SokoShelfBoxTenkey",
+            "Item=" + Kit.Names("Item", 4) + "; BlockbtnObj=" + Kit.Names("Blockbtn", 9) + "; BlockObj=" + Kit.Names("Block", 3) + "; RockObj=Rock,RockBroken; " +
+            "LeverObj=Lever0,Lever1; RadioDisplayObj=RadioDisplay0,RadioDisplay1; RadioMicLamp=MicLamp0; RadioBtn=" + Kit.Names("RagioBtn", 10) +
+            "; RagioNumber=" + Kit.Names("RagioNumber", 5) + "; SwicthLamp=SwitchLamp0,SwitchLamp1; SokoShelfBoxTenkeyObj=SokoShelfBoxTenkey",
             () =>
             {
                 Under("SokoShelfBoxOpenObj", "SokoShelfBox", false, "Item3");
@@ -231,18 +218,18 @@ public class Stages13to16Tests
                 foreach (var name in new[] { "Block0", "Block1", "Block2", "RockBroken", "Dynamite", "Lever0" }) Kit.Obj(name).SetActive(false);
             });
         Assert.True(Kit.Obj("RadioObj").activeSelf);
-        See(195);
+        Kit.Read(195);
         Assert.False(Kit.Obj("RadioObj").activeSelf);
-        for (int line = 196; line <= 199; line++) See(line);
+        for (int line = 196; line <= 199; line++) Kit.Read(line);
         Kit.Tap("Rock");
-        See(205);
+        Kit.Read(205);
         Kit.Tap("Item0");
-        See(200);
+        Kit.Read(200);
         Kit.Tap("Shelf0");
         Kit.Tap("Item1");
-        See(200);
+        Kit.Read(200);
         Kit.Tap("Item2");
-        See(200);
+        Kit.Read(200);
         Kit.CloseView();
 
         Kit.Tap("SokoShelf");
@@ -256,14 +243,14 @@ public class Stages13to16Tests
         Kit.Run(1.1f);
         Assert.True(Kit.Obj("SokoShelfBoxOpenObj").activeSelf);
         Kit.Tap("Item3");
-        See(201);
-        See(202);
+        Kit.Read(201);
+        Kit.Read(202);
         Kit.CloseView();
         Kit.CloseView();
 
         Kit.Tap("Ragio");
         Kit.Tap("Lever1");
-        See(234);
+        Kit.Read(234);
         Kit.Tap("Ragio");
         Kit.Tap("DisplayOn");
         Dial(("RagioBtn0", 5), ("RagioBtn6", 1));
@@ -274,7 +261,7 @@ public class Stages13to16Tests
         Assert.Equal(203, Kit.Line);
         Kit.Run(4.3f);
         Assert.True(Kit.Obj("RockBroken").activeSelf);
-        See(204);
+        Kit.Read(204);
         Kit.Run(1.1f);
         Assert.True(Kit.Cleared);
         Assert.Equal("false", PlayerPrefs.GetString("leverflg", ""));

@@ -6,16 +6,6 @@ public class Stages1to4Tests
 {
     static void Tap(params string[] names) { foreach (var name in names) Kit.Tap(name); }
 
-    /// <summary>Reads each line in turn and closes it with the text close button.</summary>
-    static void Read(params int[] lines)
-    {
-        foreach (var line in lines)
-        {
-            Assert.Equal(line, Kit.Line);
-            Kit.CloseText();
-        }
-    }
-
     static void Clears()
     {
         Kit.Run(1.1f);
@@ -46,13 +36,13 @@ public class Stages1to4Tests
             "Item=Item0,Item1; Bottle=Bottle0,Bottle1; St1BG=St1BG0,St1BG1; InfoObj=Info; Toolbar_TObj=Toolbar_T",
             build: () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
         Kit.Run(1f);
-        Read(0);
+        Kit.Read(0);
         Kit.Run(0.6f);
-        Read(1);
+        Kit.Read(1);
         Assert.False(Kit.Obj("Info").activeSelf);
         Kit.Run(5.2f);
         Assert.True(Kit.Obj("Info").activeSelf);
-        for (int line = 2; line <= 19; line++) Read(line);
+        for (int line = 2; line <= 19; line++) Kit.Read(line);
 
         // Mistake: the disinfectant before the bottle is tipped over; its collider is still off.
         Tap("Shelf1", "Item1");
@@ -60,12 +50,12 @@ public class Stages1to4Tests
         Tap("Bottle0");
         Assert.True(Kit.Obj("Bottle1").activeSelf);
         Tap("Item1");
-        Read(21);
+        Kit.Read(21);
         Kit.CloseView();
         Tap("Shelf0", "Drawer0");
         Assert.True(Kit.Obj("Schale").activeSelf);
         Tap("Item0");
-        Read(20, 22);
+        Kit.Read(20, 22);
         Assert.NotEqual(-1, Kit.SlotOf("item_needle_s"));
         Assert.False(Kit.Obj("UseItemBox0").GetComponent<Collider2D>().enabled);
         Clears();
@@ -85,17 +75,17 @@ public class Stages1to4Tests
                     bar.localPosition = new Vector3(-10 * (i + 1), 0, -0.2f);
                 }
             });
-        Read(23, 24);
+        Kit.Read(23, 24);
         Kit.Run(0.4f);
-        Read(25, 26, 27);
+        Kit.Read(25, 26, 27);
         Kit.Run(0.4f);
         Assert.False(Kit.Obj("ArmObj").activeSelf);
 
         Tap("Item0");
-        Read(29);
+        Kit.Read(29);
         // Mistake: the vine with the scissors held but not in hand.
         Tap("Ivy", "IvyUp");
-        Read(28);
+        Kit.Read(28);
         Tap("Ivy");
         Kit.Select("item_scissors_s");
         Tap("IvyUp");
@@ -109,9 +99,9 @@ public class Stages1to4Tests
         Engine.Step();
         Kit.Run(1.1f);
         Assert.True(Kit.Obj("MedicineBoxUp1").activeSelf);
-        Read(30);
+        Kit.Read(30);
         Tap("Ivy", "Item1");
-        Read(31);
+        Kit.Read(31);
         Clears();
     }
 
@@ -133,18 +123,18 @@ public class Stages1to4Tests
                     Kit.Obj(name).GetComponent<Collider2D>().enabled = false;
                 foreach (var name in new[] { "ItemTriangle", "ItemSquare", "ItemStar" }) Kit.Obj(name).SetActive(false);
             });
-        Read(32, 33, 34, 35, 36, 37);
+        Kit.Read(32, 33, 34, 35, 36, 37);
         Tap("Shelf0", "Drawer1", "Item0");
-        Read(38);
+        Kit.Read(38);
         Kit.CloseView();
         Tap("Item1");
-        Read(38);
+        Kit.Read(38);
         Tap("Item2");
-        Read(38);
+        Kit.Read(38);
 
         var needle = Kit.Get<St3_NeedleAnimation>("WeightAnim");
         Tap("Shelf3", "Weight", "WeightBase");
-        Read(39);
+        Kit.Read(39);
         foreach (var (weight, line) in new[] { ("Triangle", 44), ("Square", 45), ("Star", 46) })
         {
             Tap("Weight");
@@ -152,7 +142,7 @@ public class Stages1to4Tests
             Tap("WightDish");
             Assert.NotNull(Kit.Get<Animation>("WeightAnim").playing);
             needle.NeedleAnimationEnd();
-            Read(line);
+            Kit.Read(line);
             Tap("Weight", "Item" + weight);
             needle.NeedleAnimationBackEnd();
             Assert.NotEqual(-1, Kit.SlotOf("item_weight_" + weight.ToLower() + "_s"));
@@ -162,7 +152,7 @@ public class Stages1to4Tests
 
         // Mistake: OK on the wrong code.
         Tap("MapBox", "MapBoxTenkey", "TenkeyOkBtn");
-        Read(262);
+        Kit.Read(262);
         Tap("MapBoxTenkey");
         foreach (var key in new[] { 0, 0, 5, 5, 5 })
         {
@@ -174,7 +164,7 @@ public class Stages1to4Tests
         Kit.Run(1.1f);
         Assert.False(Kit.Obj("Lamp0").activeSelf);
         Tap("Item3");
-        Read(47);
+        Kit.Read(47);
         Clears();
     }
 
@@ -186,7 +176,7 @@ public class Stages1to4Tests
             "Item=Item0,Item1,Item2; DiaryObj=Diary0,Diary1; DiaryTenkeyObj=DiaryTenkey0,DiaryTenkey1; " +
             "BarObj=Bar0,Bar1,Bar2,Bar3,Bar4,Bar5; BarBtnObj=BarBtn0,BarBtn1,BarBtn2,BarBtn3,BarBtn4,BarBtn5; FenceAnime=Fence",
             build: () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
-        Read(48, 49, 50, 51, 52, 53, 54, 55);
+        Kit.Read(48, 49, 50, 51, 52, 53, 54, 55);
         Assert.True(Kit.Obj("UpCollider").activeSelf);
         Kit.Press("MapBtn", () => { Kit.UI.MapBtnPush(); gm.MapBtnPush(); });
         Kit.Run(0.5f);
@@ -200,15 +190,15 @@ public class Stages1to4Tests
         Assert.Null(Kit.Get<Animation>("Arrow2").playing);
 
         Tap("Shelf0", "Item0");
-        Read(57);
+        Kit.Read(57);
         Assert.Equal(Kit.Slots - 1, Kit.SlotOf("item_diary_s"));
         Tap("Item2");
-        Read(59);
+        Kit.Read(59);
         Kit.CloseView();
         Tap("Shelf1", "ShelfSlider");
         Kit.Run(0.6f);
         Tap("Item1");
-        Read(56);
+        Kit.Read(56);
         Kit.CloseView();
 
         int hashi = Kit.SlotOf("item_hashi_s");
@@ -232,7 +222,7 @@ public class Stages1to4Tests
             for (int k = 0; k < answer[i]; k++) Tap("Bar" + i);
         Kit.Run(1.1f);
         Assert.True(Kit.Obj("Diary1").activeSelf);
-        Read(60);
+        Kit.Read(60);
         Clears();
     }
 

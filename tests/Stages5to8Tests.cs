@@ -46,23 +46,11 @@ public class Stages5to8Tests
         foreach (var key in keys.Split(' ')) { Kit.Tap("TenkeyBtn" + key); Kit.Run(0.2f); }
     }
 
-    static void Lines(params int[] lines)
-    {
-        foreach (var line in lines) { Assert.Equal(line, Kit.Line); Kit.CloseText(); }
-    }
-
     /// <summary>Turns the diary's page and closes the page with its Close button, the only way out.</summary>
     static void ReadDiary()
     {
         Taps("Diary0", "Diary1");
         Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
-    }
-
-    /// <summary>Selects the item in its slot, then opens its view with a second press.</summary>
-    static void Use(string item)
-    {
-        Kit.Select(item);
-        Kit.Select(item);
     }
 
     [Fact]
@@ -77,24 +65,24 @@ public class Stages5to8Tests
         ReadDiary();
         Kit.Run(0.5f);
         Assert.True(Kit.Obj("ArmObj").activeSelf);
-        Lines(61, 62, 63, 64, 65, 66, 67, 68);
+        Kit.Read(61, 62, 63, 64, 65, 66, 67, 68);
         Kit.Run(0.4f);
         Assert.False(Kit.Obj("ArmObj").activeSelf);
 
         Kit.Tap("Curtain0");
         Assert.NotNull(Kit.Get<Animation>("PictureAnim").playing);
         Kit.Tap("Item0");
-        Lines(71);
+        Kit.Read(71);
         Kit.Tap("Item1");
-        Lines(69);
+        Kit.Read(69);
         Taps("Shelf0", "Item2");
-        Lines(72);
+        Kit.Read(72);
         Kit.CloseView();
 
-        Use("item_sketchbook_s");
+        Kit.Enlarge("item_sketchbook_s");
         Taps("SketchBook0", "SketchBook1");
         Kit.Run(0.8f);
-        Lines(70);
+        Kit.Read(70);
         Kit.Select("item_sketchbook_s");
         Taps("SketchBook0", "Page_fb");
         Assert.False(Kit.Get<SpriteRenderer>("Page3").enabled);
@@ -103,14 +91,14 @@ public class Stages5to8Tests
         Assert.True(Kit.Get<SpriteRenderer>("Page3").enabled);
         Kit.CloseItem();
 
-        Use("item_watch_s");
+        Kit.Enlarge("item_watch_s");
         Kit.Tap("Watch0");
         Tap("Circle0");
         Tap("Circle1", 5);
         Tap("Circle2", 3);
         Kit.Run(3f);
         Assert.True(Kit.Get<SpriteRenderer>("ClearLogo").enabled);
-        Lines(73, 74);
+        Kit.Read(73, 74);
         Kit.Run(1.2f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -126,28 +114,28 @@ public class Stages5to8Tests
             "TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3,TenkeyBtn4,TenkeyBtn5,TenkeyBtn6,TenkeyBtn7; " +
             "Number=Digit0,Digit1,Digit2,Digit3; Lamp=Lamp0,Lamp1; Shelf1DrawerObj=Drawer0; DrawerTenkeyObj=DrawerTenkey",
             () => Under(Kit.Obj("DrawerUp0"), "Item3", "Item4"));
-        Lines(75, 76);
+        Kit.Read(75, 76);
         Kit.Tap("Item0");
-        Lines(77);
-        Use("item_green_bottle_s");
+        Kit.Read(77);
+        Kit.Enlarge("item_green_bottle_s");
         Kit.Tap("GreenBottleCap");
-        Lines(80);
+        Kit.Read(80);
         Taps("Shelf0", "Item1");
-        Lines(78);
+        Kit.Read(78);
         Kit.Tap("Item2");
-        Lines(79);
+        Kit.Read(79);
         Kit.CloseView();
 
         Kit.Select("item_green_bottle_s");
         Kit.Select("item_metz_s");
         Kit.Tap("GreenBottleCap");
-        Lines(82);
-        Use("item_karte_01_s");
+        Kit.Read(82);
+        Kit.Enlarge("item_karte_01_s");
         Kit.Select("item_green_bottle_s");
         Kit.Tap("Karute0");
         Kit.Run(1.2f);
         Assert.Equal(0, Kit.SlotOf("item_karte_02_s"));
-        Lines(83);
+        Kit.Read(83);
 
         Taps("Shelf1", "DrawerTenkey");
         Dial("4 4 1 6 6 6 3 3");
@@ -156,9 +144,9 @@ public class Stages5to8Tests
         Kit.Run(1.2f);
         Assert.True(Kit.Obj("DrawerUp0").activeSelf);
         Kit.Tap("Item3");
-        Lines(84);
+        Kit.Read(84);
         Taps("Shelf1", "Item4");
-        Lines(85, 86);
+        Kit.Read(85, 86);
         Kit.Run(1.2f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -181,17 +169,17 @@ public class Stages5to8Tests
                 Under(Kit.Obj("WoodBoxUp"), "Item2");
                 Kit.Obj("WoodBoxUp").SetActive(false);
             });
-        Lines(87, 88, 89, 90, 91, 92, 93);
+        Kit.Read(87, 88, 89, 90, 91, 92, 93);
         Kit.Tap("Item0");
-        Lines(94);
+        Kit.Read(94);
         Taps("Desk", "DeskHundleCollider");
-        Lines(98);
+        Kit.Read(98);
         Taps("Shelf2", "ShelfSlider");
         Kit.Run(0.6f);
         Kit.Tap("ShelfSlider");
         Kit.Run(0.6f);
         Kit.Tap("Item1");
-        Lines(95);
+        Kit.Read(95);
         Kit.CloseView();
 
         Taps("Shelf3", "WoodBox", "WoodBoxTenkey");
@@ -199,23 +187,23 @@ public class Stages5to8Tests
         Kit.Tap("TenkeyOkBtn");
         Kit.Run(1.2f);
         Kit.Tap("Item2");
-        Lines(97);
+        Kit.Read(97);
         Assert.True(Kit.Obj("WoodBoxUp").activeInHierarchy);
         Kit.CloseView();
         Kit.CloseView();
 
         foreach (var bond in new[] { "Bond0", "Bond1" })
         {
-            Use("item_desk_hundle_s");
+            Kit.Enlarge("item_desk_hundle_s");
             Kit.Select("item_bond_s");
             Kit.Tap(bond);
-            Lines(100);
+            Kit.Read(100);
         }
         Assert.Equal(-1, Kit.SlotOf("item_bond_s"));
         Kit.Tap("Desk");
         Kit.Select("item_desk_hundle_s");
         Taps("DeskHundleCollider", "DeskUpCollider0", "Item3");
-        Lines(101, 102);
+        Kit.Read(101, 102);
         Kit.Run(1.2f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);
@@ -239,25 +227,25 @@ public class Stages5to8Tests
             });
         Assert.False(Kit.Pressable("UpItemCloseBtn"));
         ReadDiary();
-        Lines(103, 104, 105, 106, 107, 108, 267);
+        Kit.Read(103, 104, 105, 106, 107, 108, 267);
 
         Kit.Tap("Fence");
         Assert.False(Kit.Obj("Fence").GetComponent<Collider2D>().enabled);
-        Lines(109, 110);
+        Kit.Read(109, 110);
         Kit.Get<St8_FenceAnimation>("Fence").FenceAnimationEnd();
         Assert.True(Kit.Obj("Fence").GetComponent<Collider2D>().enabled);
 
         Taps("Cabinet", "CabinetUp0", "Item0");
-        Lines(111);
+        Kit.Read(111);
         Kit.CloseView();
-        Use("item_calculator_s");
+        Kit.Enlarge("item_calculator_s");
         Kit.Tap("Calculator");
         Assert.True(Kit.Get<SpriteRenderer>("Hole1").enabled);
         Kit.CloseItem();
         Kit.Tap("Tv");
-        Lines(117);
+        Kit.Read(117);
         Taps("Shelf0", "Item1");
-        Lines(112);
+        Kit.Read(112);
         Kit.CloseView();
 
         Taps("ToolBox", "ToolBoxTenkey");
@@ -265,23 +253,23 @@ public class Stages5to8Tests
         Kit.Tap("TenkeyOkBtn");
         Kit.Run(1.2f);
         Kit.Tap("Item2");
-        Lines(113);
+        Kit.Read(113);
         Kit.Tap("Item3");
-        Lines(113);
+        Kit.Read(113);
         Kit.CloseView();
 
-        Use("item_plier_l_s");
+        Kit.Enlarge("item_plier_l_s");
         Kit.Select("item_plier_r_s");
         Kit.Tap("Plier_L");
-        Lines(114);
-        Use("item_plier_s");
+        Kit.Read(114);
+        Kit.Enlarge("item_plier_s");
         Kit.Select("item_nail_s");
         Kit.Tap("Nail_Plier");
-        Lines(116, 263);
+        Kit.Read(116, 263);
         Kit.Select("item_plier_s");
         Kit.Tap("Fence");
         Kit.Run(2.7f);
-        Lines(118);
+        Kit.Read(118);
         Kit.Run(1.2f);
         Assert.True(Kit.Cleared);
         Assert.Empty(Engine.Errors);

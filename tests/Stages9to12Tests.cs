@@ -45,9 +45,6 @@ public class Stages9to12Tests
     /// <summary>Keypad presses, each waited out as its button lock.</summary>
     static void Keys(string names) { foreach (var name in Names(names)) { Kit.Tap(name); Kit.Run(0.2f); } }
 
-    /// <summary>Each line in turn is shown and closed with the text close button.</summary>
-    static void Read(params int[] lines) { foreach (var line in lines) { Assert.Equal(line, Kit.Line); Kit.CloseText(); } }
-
     /// <summary>Opens an item's view through its slot: select, then enlarge.</summary>
     static void Open(string item)
     {
@@ -73,32 +70,32 @@ public class Stages9to12Tests
             "BookBoxTenkey0Obj=BookBoxTenkey0; TenkeyBtn=TenkeyBtn0,TenkeyBtn1,TenkeyBtn2,TenkeyBtn3",
             "item_book_box_s: BookBoxTenkey1Obj BookBoxTenkeyOpenObj; BookBoxTenkey1Obj: " + Keypad(4) + "; BookBoxTenkeyOpenObj: Item3",
             "BookBoxTenkey1Obj BookBoxTenkeyOpenObj", "BookObj BookBoxTenkey0");
-        Read(119);
+        Kit.Read(119);
         Taps("Shelf0 Item0");
-        Read(120);
+        Kit.Read(120);
         Taps("Item1");
-        Read(121);
+        Kit.Read(121);
         Kit.CloseView();
         Taps("LibShelf0 BookObj BookObj BookObj BookObj Item2");
-        Read(95);
+        Kit.Read(95);
         Open("item_memo_01_s");
         Kit.Select("item_flask_s");
         Taps("Hint");
         Kit.Run(1.1f);
-        Read(83);
+        Kit.Read(83);
         Assert.Equal(-1, Kit.SlotOf("item_flask_s"));
         Assert.NotEqual(-1, Kit.SlotOf("item_memo_02_s"));
 
         Open("item_book_box_s");
         Taps("BookBox BookBoxTenkey0");
         Keys("TenkeyBtn0 TenkeyOkBtn");   // wrong code; the entry starts again
-        Read(262);
+        Kit.Read(262);
         Open("item_book_box_s");
         Taps("BookBoxTenkey0");
         Keys("TenkeyBtn1 TenkeyBtn3 TenkeyBtn0 TenkeyBtn2 TenkeyBtn2 TenkeyOkBtn");
         Kit.Run(1.1f);
         Taps("Item3");
-        Read(101, 102);
+        Kit.Read(101, 102);
         Cleared();
     }
 
@@ -119,20 +116,20 @@ public class Stages9to12Tests
         Assert.False(Kit.Pressable("UpItemCloseBtn"));
         Taps("Diary0 Diary1");
         Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
-        Read(Enumerable.Range(122, 13).ToArray());
+        Kit.Read(Enumerable.Range(122, 13).ToArray());
         Taps("Shelf0 Drawer1 Item0");
-        Read(135);
+        Kit.Read(135);
         Kit.CloseView();
         Taps("Water");
         Kit.Select("item_sheet_01_s");
         Taps("WaterUp");
-        Read(137);
+        Kit.Read(137);
         Kit.CloseView();
         Taps("Shelf0 ShelfBox0");
         Kit.Select("item_sheet_02_s");
         Taps("Dirt");
         Kit.Run(1.1f);
-        Read(260);
+        Kit.Read(260);
 
         Taps("ShelfBox0 ShelfBoxTenkey");
         Input.acceleration = new Vector3(5, 0, 0);
@@ -141,13 +138,13 @@ public class Stages9to12Tests
         Input.acceleration = Vector3.zero;
         Slide(0);   // a slider only hovered, left in its rest band, does not count
         Taps("TenkeyOkBtn");
-        Read(262);
+        Kit.Read(262);
         Taps("ShelfBoxTenkey");
         Slide(2);
         Taps("TenkeyOkBtn");
         Kit.Run(1.1f);
         Taps("Item1");
-        Read(139);
+        Kit.Read(139);
         Cleared();
     }
 
@@ -179,28 +176,28 @@ public class Stages9to12Tests
             "LensObj=Lens0,Lens1,MicLens; MirrorObj=Mirror0,Mirror1,MicMirror",
             "CartWoodBox: CartWoodBoxOpenObj; CartWoodBoxOpenObj: Item2; item_microscope_s: MicLens MicMirror",
             "CartWoodBoxOpenObj Lens1 Mirror1 MicLens MicMirror", "");
-        Read(140);
+        Kit.Read(140);
         Taps("Item1");
-        Read(142);
+        Kit.Read(142);
         Taps("Shelf0 Item0");
-        Read(141);
+        Kit.Read(141);
         Kit.CloseView();
         Taps("Cart CartWoodBox CartWoodBoxTenkey");
         Keys("TenkeyBtn1 TenkeyOkBtn");   // wrong code; the wheels keep their digits
-        Read(262);
+        Kit.Read(262);
         Taps("CartWoodBoxTenkey");
         Keys("TenkeyBtn0 TenkeyBtn1 TenkeyBtn2 TenkeyBtn2 TenkeyBtn3 TenkeyBtn3 TenkeyBtn3 TenkeyBtn3 TenkeyOkBtn");
         Kit.Run(1.1f);
         Taps("Item2");
-        Read(143);
+        Kit.Read(143);
         Open("item_microscope_s");
         Kit.Select("item_lens_01_s");
         Taps("Microscope");
-        Read(145);
+        Kit.Read(145);
         Open("item_microscope_s");
         Kit.Select("item_mirror_s");
         Taps("Microscope");
-        Read(146, 147);
+        Kit.Read(146, 147);
         Cleared();
     }
 
@@ -213,26 +210,26 @@ public class Stages9to12Tests
             "Item=Item0,Item1,Item2,Item3,Item4; CardsHimoObj=CardsHimo; LibShelfBoxTenkeyObj=LibShelfBoxTenkey; " + KeypadField +
             "; Number=Digit0,Digit1,Digit2,Digit3",
             "LibShelfBox: LibShelfBoxOpenObj; LibShelfBoxOpenObj: Item4", "LibShelfBoxOpenObj", "Item3");
-        Read(148, 149, 150, 151, 152);
+        Kit.Read(148, 149, 150, 151, 152);
         Taps("Shelf0 Item0");
-        Read(29);
+        Kit.Read(29);
         Taps("Item1");
-        Read(153);
+        Kit.Read(153);
         Taps("Item2");
-        Read(154);
+        Kit.Read(154);
         Open("item_cards_s");
         Kit.Select("item_scissors_s");
         Taps("CardsHimo Item3");
-        Read(155);
+        Kit.Read(155);
         Kit.CloseView();
         Taps("LibShelf1 LibShelfBox LibShelfBoxTenkey");
         Keys("TenkeyOkBtn");   // wrong colours
-        Read(262);
+        Kit.Read(262);
         Taps("LibShelfBoxTenkey");
         Keys("TenkeyBtn0 TenkeyBtn0 TenkeyBtn5 TenkeyBtn5 TenkeyBtn2 TenkeyBtn2 TenkeyBtn7 TenkeyBtn7 TenkeyBtn7 TenkeyOkBtn");
         Kit.Run(1.1f);
         Taps("Item4");
-        Read(156);
+        Kit.Read(156);
         Cleared();
     }
 }
