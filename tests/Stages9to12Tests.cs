@@ -132,8 +132,8 @@ public class Stages9to12Tests
         Kit.Read(260);
 
         Taps("ShelfBox0 ShelfBoxTenkey");
-        Input.acceleration = new Vector3(5, 0, 0);
-        for (int frame = 0; frame < 45; frame++) Engine.Step();
+        Input.acceleration = new Vector3(-5, 0, 0);   // a left tilt: 135 degrees down from 0 reads 225
+        for (int frame = 0; frame < 27; frame++) Engine.Step();
         Assert.Equal(225, Kit.Obj("Dial").transform.localEulerAngles.z);
         Input.acceleration = Vector3.zero;
         Slide(0);   // a slider only hovered, left in its rest band, does not count

@@ -1,4 +1,4 @@
-// Stand-in for the engine's math types: vectors, colour, rotation as kept Euler angles, Mathf and Random.
+// Stand-in for the engine's math types: vectors, colour, rotation as kept Euler angles (read back from 0 up to 360), Mathf and Random.
 namespace UnityEngine
 {
     public struct Vector2
@@ -44,7 +44,8 @@ namespace UnityEngine
     {
         internal Vector3 eulerAngles;
         public static Quaternion identity { get { return new Quaternion(); } }
-        public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
+        public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(Wrap(x), Wrap(y), Wrap(z)) }; }
+        static float Wrap(float angle) { return (angle % 360 + 360) % 360; }
     }
 
     public static class Mathf
