@@ -292,6 +292,16 @@ public static class Kit
         });
     }
 
+    /// <summary>The diary page's close button: it closes the page, then the diary's item view (its two click targets).</summary>
+    public static void CloseDiary()
+    {
+        Press("DiaryClose", () =>
+        {
+            Get<NGUIDiaryPage>("DiaryPage").Close();
+            UI.GimmicItemUnDisp();
+        });
+    }
+
     public static void CloseItem() { Press("UpItemCloseBtn", UI.GimmicItemUnDisp); }
     public static void Slot(int i) { Press("UseItemBox" + i, () => UI.UseItem("UseItemBox" + i)); }
 

@@ -285,7 +285,7 @@ public class SharedStageTests
         Assert.False(Kit.Pressable("DiaryRight"));
         Kit.Press("DiaryLeft", () => diary.ArrowBtnPush("LeftBtn"));
         Assert.True(Kit.Obj("DiaryPage1").activeSelf);
-        Kit.Press("DiaryClose", diary.Close);
+        Kit.CloseDiary();
         Assert.False(Kit.Obj("DiaryPage").activeSelf);
     }
 

@@ -34,7 +34,12 @@ public class Stages1to4Tests
     {
         Kit.Load<GM_St1>(1, "", "Shelf0: Drawer0 DrawerUp0 Item0; Shelf1: Bottle0 Item1", "",
             "Item=Item0,Item1; Bottle=Bottle0,Bottle1; St1BG=St1BG0,St1BG1; InfoObj=Info; Toolbar_TObj=Toolbar_T",
-            build: () => Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false);
+            build: () =>
+            {
+                Kit.Obj("Item1").GetComponent<Collider2D>().enabled = false;
+                Kit.Obj("Schale").SetActive(false);
+                Kit.Obj("Bottle1").SetActive(false);
+            });
         Kit.Run(1f);
         Kit.Read(0);
         Kit.Run(0.6f);
@@ -68,6 +73,7 @@ public class Stages1to4Tests
             "Item=Item0,Item1; TenkeyBar=Bar0,Bar1,Bar2", build: () =>
             {
                 Kit.Obj("MedicineBoxTenkey").GetComponent<Collider2D>().enabled = false;
+                Kit.Obj("MedicineBox2").SetActive(false);
                 for (int i = 0; i < 3; i++)
                 {
                     var bar = Kit.Make<St2_BarSlide>("Bar" + i).transform;

@@ -50,7 +50,7 @@ public class Stages5to8Tests
     static void ReadDiary()
     {
         Taps("Diary0", "Diary1");
-        Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
+        Kit.CloseDiary();
     }
 
     [Fact]
@@ -59,7 +59,7 @@ public class Stages5to8Tests
         Load<GM_St5>(5, "BG3: Fence Door Rock Item0 Item1", "Shelf0: Item2", "item_sketchbook_s: SketchBook0 SketchBook1 Page_fb; item_watch_s: Watch0 Watch1 Circle0 Circle1 Circle2",
             "FenceAnime=Fence; DiaryObj=Diary0,Diary1; Item=Item0,Item1,Item2; SketchBookObj=SketchBook0,SketchBook1; " +
             "PageObj=Page0,Page1,Page_fb,Page3; WatchObj=Watch0,Watch1; CircleObj=Circle0,Circle1,Circle2",
-            () => { Off("Page_fb"); Hide("Page3", "ClearLogo"); });
+            () => { Off("Page_fb"); Hide("Page3", "ClearLogo"); Kit.Obj("ArmObj").SetActive(false); });
         Assert.True(Kit.View("item_diary_s").activeSelf);
         Assert.False(Kit.Pressable("UpItemCloseBtn"));
         ReadDiary();

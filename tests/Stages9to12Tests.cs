@@ -115,7 +115,7 @@ public class Stages9to12Tests
         Assert.True(Kit.View("item_diary_s").activeSelf);
         Assert.False(Kit.Pressable("UpItemCloseBtn"));
         Taps("Diary0 Diary1");
-        Kit.Press("DiaryClose", () => { Kit.Get<NGUIDiaryPage>("DiaryPage").Close(); Kit.UI.GimmicItemUnDisp(); });
+        Kit.CloseDiary();
         Kit.Read(Enumerable.Range(122, 13).ToArray());
         Taps("Shelf0 Drawer1 Item0");
         Kit.Read(135);
