@@ -40,6 +40,14 @@ public static class Kit
 
     public static bool Cleared { get { return GM.ClearBtn.gameObject.activeSelf; } }
 
+    /// <summary>After the clear fade, the clear button shows and no script logged an error.</summary>
+    public static void Clears(float seconds = 1.1f)
+    {
+        Run(seconds);
+        Assert.True(Cleared);
+        Assert.Empty(Engine.Errors);
+    }
+
     /// <summary>Loads stage n with its scene, saved prefs "key=value; ...", and runs the start fade until taps open.</summary>
     public static T Load<T>(int n, string rooms = "", string views = "", string items = "", string fields = "",
         string prefs = "", Action build = null) where T : GM_Base

@@ -75,9 +75,7 @@ public class Stages13to16Tests
         Assert.True(Kit.Obj("Lamp1").activeSelf);
         Kit.Tap("Item3");
         Kit.Read(164);
-        Kit.Run(1.1f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears();
     }
 
     [Fact]
@@ -126,9 +124,7 @@ public class Stages13to16Tests
         Kit.Tap("Item2");
         Assert.True(Kit.Obj("UpMike").activeSelf);
         Kit.Read(182);
-        Kit.Run(1.1f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears();
     }
 
     [Fact]
@@ -195,9 +191,7 @@ public class Stages13to16Tests
         Kit.Tap("Lever0");
         Assert.True(Kit.Obj("LeverOn").activeSelf);
         Kit.Read(194);
-        Kit.Run(1.1f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears();
     }
 
     [Fact]

@@ -6,13 +6,6 @@ public class Stages1to4Tests
 {
     static void Tap(params string[] names) { foreach (var name in names) Kit.Tap(name); }
 
-    static void Clears()
-    {
-        Kit.Run(1.1f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
-    }
-
     /// <summary>A drag through the engine's mouse messages: over the object, press, move up by dy, release.</summary>
     static void Drag(string name, float dy)
     {
@@ -63,7 +56,7 @@ public class Stages1to4Tests
         Kit.Read(20, 22);
         Assert.NotEqual(-1, Kit.SlotOf("item_needle_s"));
         Assert.False(Kit.Obj("UseItemBox0").GetComponent<Collider2D>().enabled);
-        Clears();
+        Kit.Clears();
     }
 
     [Fact]
@@ -108,7 +101,7 @@ public class Stages1to4Tests
         Kit.Read(30);
         Tap("Ivy", "Item1");
         Kit.Read(31);
-        Clears();
+        Kit.Clears();
     }
 
     [Fact]
@@ -171,7 +164,7 @@ public class Stages1to4Tests
         Assert.False(Kit.Obj("Lamp0").activeSelf);
         Tap("Item3");
         Kit.Read(47);
-        Clears();
+        Kit.Clears();
     }
 
     [Fact]
@@ -229,7 +222,7 @@ public class Stages1to4Tests
         Kit.Run(1.1f);
         Assert.True(Kit.Obj("Diary1").activeSelf);
         Kit.Read(60);
-        Clears();
+        Kit.Clears();
     }
 
     [Fact]

@@ -99,9 +99,7 @@ public class Stages5to8Tests
         Kit.Run(3f);
         Assert.True(Kit.Get<SpriteRenderer>("ClearLogo").enabled);
         Kit.Read(73, 74);
-        Kit.Run(1.2f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears(1.2f);
     }
 
     [Fact]
@@ -147,9 +145,7 @@ public class Stages5to8Tests
         Kit.Read(84);
         Taps("Shelf1", "Item4");
         Kit.Read(85, 86);
-        Kit.Run(1.2f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears(1.2f);
     }
 
     [Fact]
@@ -204,9 +200,7 @@ public class Stages5to8Tests
         Kit.Select("item_desk_hundle_s");
         Taps("DeskHundleCollider", "DeskUpCollider0", "Item3");
         Kit.Read(101, 102);
-        Kit.Run(1.2f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears(1.2f);
     }
 
     [Fact]
@@ -270,8 +264,6 @@ public class Stages5to8Tests
         Kit.Tap("Fence");
         Kit.Run(2.7f);
         Kit.Read(118);
-        Kit.Run(1.2f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
+        Kit.Clears(1.2f);
     }
 }

@@ -54,13 +54,6 @@ public class Stages9to12Tests
         Assert.True(Kit.View(item).activeSelf);
     }
 
-    static void Cleared()
-    {
-        Kit.Run(1.1f);
-        Assert.True(Kit.Cleared);
-        Assert.Empty(Engine.Errors);
-    }
-
     [Fact]
     public void Stage9BooksHintAndArrowCodeOpenTheBookBox()
     {
@@ -96,7 +89,7 @@ public class Stages9to12Tests
         Kit.Run(1.1f);
         Taps("Item3");
         Kit.Read(101, 102);
-        Cleared();
+        Kit.Clears();
     }
 
     [Fact]
@@ -145,7 +138,7 @@ public class Stages9to12Tests
         Kit.Run(1.1f);
         Taps("Item1");
         Kit.Read(139);
-        Cleared();
+        Kit.Clears();
     }
 
     /// <summary>The mouse onto the slider, held and moved up 0.3 a frame, let go and moved off.</summary>
@@ -198,7 +191,7 @@ public class Stages9to12Tests
         Kit.Select("item_mirror_s");
         Taps("Microscope");
         Kit.Read(146, 147);
-        Cleared();
+        Kit.Clears();
     }
 
     [Fact]
@@ -230,6 +223,6 @@ public class Stages9to12Tests
         Kit.Run(1.1f);
         Taps("Item4");
         Kit.Read(156);
-        Cleared();
+        Kit.Clears();
     }
 }
