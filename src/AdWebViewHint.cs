@@ -48,9 +48,10 @@ public class AdWebViewHint : MonoBehaviour
 
 	public void HintView(int StageNo)
 	{
-		// A new web view object is made on every call, but isinit lets only the first one load the
+		// The web view object is made on the first call only, and isinit lets only that call load the
 		// page and set margins.
-		webViewObjectHint = (new GameObject("webViewObjectHint")).AddComponent<WebViewObject>();
+		if (webViewObjectHint == null)
+			webViewObjectHint = (new GameObject("webViewObjectHint")).AddComponent<WebViewObject>();
 		if ((webViewObjectHint != null) && (!isinit))
 		{
 			try

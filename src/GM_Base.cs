@@ -579,14 +579,14 @@ public class GM_Base : Singleton<GM_Base> {
 	/// <summary>
 	/// Saves before the delays, so progress is kept even if the ad step fails. The rectangle ad is
 	/// skipped only when the "adenable" pref is set to something other than "adon"; a missing key
-	/// counts as on. The ad call assumes AdManager exists, unlike Start. Afterwards the fade and
+	/// counts as on. As in Start, the ad is skipped without an AdManager. Afterwards the fade and
 	/// collider are removed so play can go on.
 	/// </summary>
 	public virtual IEnumerator ClearAnime(){
 		Debug.Log("あとで乱数");
 		GameObject.Find("SavetoSaver").SendMessage("StageSave");
 		yield return new WaitForSeconds(0.3f);
-		if(PlayerPrefs.GetString("adenable","adon")=="adon"){
+		if(PlayerPrefs.GetString("adenable","adon")=="adon" && Singleton<AdManager>.Instance!=null){
 			Singleton<AdManager>.Instance.RectangleShow("クリア");
 		}
 		yield return new WaitForSeconds(0.2f);

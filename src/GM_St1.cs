@@ -49,8 +49,10 @@ public class GM_St1 : GM_Base
 	public override void Start()
 	{
 		base.Start();
-		Singleton<AdManager>.Instance.BannerHide("下段バナー");
-		Singleton<AdManager>.Instance.BannerHide("上段バナー");
+		if(Singleton<AdManager>.Instance!=null){
+			Singleton<AdManager>.Instance.BannerHide("下段バナー");
+			Singleton<AdManager>.Instance.BannerHide("上段バナー");
+		}
 		gimmic_group.GetGimmicEvent("Item0").DownEvent = ItemGet0;
 		gimmic_group.GetGimmicEvent("Item1").DownEvent = ItemGet1;
 		gimmic_group.GetGimmicEvent("Bottle0").DownEvent = BottleTap;
@@ -139,8 +141,10 @@ public class GM_St1 : GM_Base
 			yield return null;
 		}
 		St1BG[0].collider2D.enabled = false;
-		Singleton<AdManager>.Instance.BannerShow("下段バナー");
-		Singleton<AdManager>.Instance.BannerShow("上段バナー");
+		if(Singleton<AdManager>.Instance!=null){
+			Singleton<AdManager>.Instance.BannerShow("下段バナー");
+			Singleton<AdManager>.Instance.BannerShow("上段バナー");
+		}
 		InfoObj.SetActive(true);
 		Toolbar_TObj.SetActive(true);
 		// The right arrow stays hidden until the intro ends, so the player cannot leave the first

@@ -313,12 +313,12 @@ public class GM_St11 : GM_Base {
 		int btnno = No;
 
 		if(Place == "B"){
-			btnno = No+3;
+			btnno = No+4;
 		}
 
 		// All other buttons stop taking input for the 0.15 s step; the pressed one keeps its
 		// collider. Buttons 0..3 turn wheels up and 4..7 turn them down, so a down button's index
-		// is No + 3.
+		// is No + 4.
 		for(int i=0; i<TenkeyBtn.Length; i++){
 			if(i != btnno){
 				TenkeyBtn[i].collider2D.enabled = false;

@@ -264,10 +264,10 @@ public class GM_St12 : GM_Base {
 		int btnno = No;
 		
 		if(Place == "B"){
-			btnno = No+3;
+			btnno = No+4;
 		}
 		
-		// Buttons 0..3 turn wheels up and 4..7 turn them down, so a down button's index is No + 3;
+		// Buttons 0..3 turn wheels up and 4..7 turn them down, so a down button's index is No + 4;
 		// the others stay off for the 0.15 s step.
 		for(int i=0; i<TenkeyBtn.Length; i++){
 			if(i != btnno){
@@ -386,6 +386,7 @@ public class GM_St12 : GM_Base {
 	/// Taking the single card swaps the deck item for one card in the inventory.
 	/// </summary>
 	private void ItemGet3(){
+		Item[3].gameObject.SetActive(false);
 		Singleton<NGUIManager>.Instance.ItemDelete("item_cards_s");
 		Singleton<NGUIManager>.Instance.ItemGet("item_card_s");
 		Singleton<NGUIManager>.Instance.TextDisp(155);

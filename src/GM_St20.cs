@@ -176,9 +176,14 @@ public class GM_St20 : GM_Base {
 		}
 
 		//ラジオ数字
+		radiotenkeyok = true;
 		for ( int i = 0; i < RadioSolveCnt.Length; i++ ) {
 			RadioSolveCnt[i] = PlayerPrefs.GetInt( "RadioSolveCnt_" + i.ToString(), 0 );
 			RagioNumber[i].SetSprite( RadioSolveCnt[i].ToString() );
+			radiotenkeyok &= RadioSolveCnt[i] == RadioAnswerInt[i];
+		}
+		if ( radiotenkeyok ) {
+			RadioMicLampCheck();
 		}
 	}
 

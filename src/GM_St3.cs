@@ -32,7 +32,7 @@ public class GM_St3 : GM_Base
 
 	[SerializeField] private UISprite			MapBtn;
 
-	private string[] NeedleAnimeName = new string[] {"NeedleSquare" ,"NeedleTriangle" ,"NeedleStar" };
+	private string[] NeedleAnimeName = new string[] {"NeedleTriangle" ,"NeedleSquare" ,"NeedleStar" };
 
 	private string[] SpriteName		 = new string[] {"a","u","m","h","t","w","e","p","z","r"};
 	private int[]	 SolveCnt        = new int[3];

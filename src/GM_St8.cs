@@ -359,7 +359,7 @@ public class GM_St8 : GM_Base  {
 		AudioController.Play("テンキー");
 
 		int btnno = No;
-		if(Place == "B")btnno = No + 3;
+		if(Place == "B")btnno = No + 4;
 		for (int i=0;i<TenkeyBtn.Length;i++){
 			if (i!=btnno){TenkeyBtn[i].collider2D.enabled = false;}
 		}

@@ -68,12 +68,12 @@ public class InputEventTrigger : MonoBehaviour {
 		Vector3 MousePos = this.viewcamera.ScreenToWorldPoint(Input.mousePosition);
 		
 		
-		// OverlapPoint only checks that something is under the pointer. The layer-filtered raycast
-		// then picks the target, so a hit on a layer outside taplayers is dropped.
+		// OverlapPoint only checks that something is under the pointer. The layer-filtered raycast,
+		// of length 0, then picks the target under it, so a hit on a layer outside taplayers is dropped.
 		Collider2D col = Physics2D.OverlapPoint(MousePos);
 		if (col != null)
 		{
-			RaycastHit2D hit = Physics2D.Raycast(MousePos, -Vector2.up, Mathf.Infinity, (int)taplayers);
+			RaycastHit2D hit = Physics2D.Raycast(MousePos, -Vector2.up, 0, (int)taplayers);
 			if (hit)
 			{
 				// Only button-down is forwarded to a gimmick; the move and up handlers do nothing.
@@ -112,7 +112,7 @@ public class InputEventTrigger : MonoBehaviour {
 			Collider2D col = Physics2D.OverlapPoint(TouchPos);
 			if (col != null)
 			{
-				RaycastHit2D hit = Physics2D.Raycast(TouchPos, -Vector2.up, Mathf.Infinity, (int)taplayers);
+				RaycastHit2D hit = Physics2D.Raycast(TouchPos, -Vector2.up, 0, (int)taplayers);
 				if (hit)
 				{
 					if (touch.phase == TouchPhase.Began)

@@ -36,6 +36,7 @@ public class Title : MonoBehaviour {
     }
 
     public void GoStage() {
+        if (ScreenFlg) return;
         AudioController.Play("ボタン");
         // The pressed button is hidden and its animation played while the fade to black starts.
         Btn[0].SetActive(false);
@@ -44,6 +45,7 @@ public class Title : MonoBehaviour {
     }
 
     public void GoStageSelect() {
+        if (ScreenFlg) return;
         AudioController.Play("ボタン");
         Btn[1].SetActive(false);
         BtnAnime.Play("SelectBtn");

@@ -17,9 +17,9 @@ public class SharedStageTests
     }
 
     /// <summary>Stage 2's opening lines, each closed with the text close button.</summary>
-    static GM_St2 Play(string prefs = "")
+    static GM_St2 Play(string prefs = "", Action build = null)
     {
-        var gm = Load(prefs);
+        var gm = Load(prefs, build);
         foreach (var wait in new[] { 0, 0.5f, 0, 0, 0.5f }) { Kit.CloseText(); Kit.Run(wait); }
         return gm;
     }
@@ -95,6 +95,12 @@ public class SharedStageTests
     public void TapOpensTheCloseUpAndClosingReturnsToItsParent()
     {
         Play();
+        // A tap on a collider outside the tap layers, such as an NGUI button, reaches no gimmick below it.
+        Kit.Get<InputEventTrigger>("Input").taplayers = ~(1 << 5);
+        Kit.Obj("UIButton").layer = 5;
+        Kit.Obj("UIButton").transform.position = Kit.Obj("Ivy").transform.position + new Vector3(0, 5, 0);
+        Kit.Tap("UIButton");
+        Assert.False(Kit.View("Ivy").activeSelf);
         Kit.Tap("Ivy");
         Assert.NotNull(GameObject.Find("TouchBase(Clone)"));
         Assert.True(Kit.Obj("Ivy").transform.localScale.x > 1);
@@ -310,6 +316,23 @@ public class SharedStageTests
         Kit.Press("NextBtn", Kit.UI.SceneNext);
         Kit.Run(0.5f);
         Assert.Equal("st3", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ClearWithoutAnAdManagerStillLiftsTheFade()
+    {
+        using var server = new Server();
+        Play(build: () => Kit.Obj("AdManager").SetActive(false));
+        Kit.Tap("Ivy");
+        Kit.Tap("Item1");
+        Kit.CloseText();
+        Kit.Clears();
+        Kit.Press("ClearBtn", Kit.GM.ClearBtnPush);
+        server.Next();
+        Kit.Run(0.6f);
+        Assert.False(Kit.Obj("FeadCollider").activeSelf);
+        Assert.True(Kit.Obj("Rectangle").activeSelf);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

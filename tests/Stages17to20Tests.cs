@@ -223,5 +223,10 @@ public class Stages17to20Tests
         Kit.Read(Enumerable.Range(235, 24).ToArray());
         Assert.False(Shown("RadioObj"));
         Escape("True");
+
+        Load20(Saved("true", "51829"));
+        Kit.Tap("Ragio");
+        Kit.Tap("Mic");
+        Assert.True(Shown("RadioObj"));
     }
 }

@@ -139,7 +139,7 @@ public class Stages1to4Tests
             Tap("Weight");
             Kit.Select("item_weight_" + weight.ToLower() + "_s");
             Tap("WightDish");
-            Assert.NotNull(Kit.Get<Animation>("WeightAnim").playing);
+            Assert.Equal("Needle" + weight, Kit.Get<Animation>("WeightAnim").playing);
             needle.NeedleAnimationEnd();
             Kit.Read(line);
             Tap("Weight", "Item" + weight);

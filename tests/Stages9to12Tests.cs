@@ -214,6 +214,7 @@ public class Stages9to12Tests
         Kit.Select("item_scissors_s");
         Taps("CardsHimo Item3");
         Kit.Read(155);
+        Assert.False(Kit.Obj("Item3").activeSelf);
         Kit.CloseView();
         Taps("LibShelf1 LibShelfBox LibShelfBoxTenkey");
         Keys("TenkeyOkBtn");   // wrong colours
