@@ -343,7 +343,7 @@ public class GM_St15 : GM_Base {
     // 303 or 304, so SolveCnt stays within 0..11 before it is used to index TenkeyString.
     if( SolveCnt[No] == TenkeyString.Length ) { SolveCnt[No] = 0; }
 		if( SolveCnt[No] == -1 ) { SolveCnt[No] = TenkeyString.Length-1; }
-		Number[No].SetSprite(TenkeyString[SolveCnt[No]].ToString());
+		Number[No].SetSprite(TenkeyString[SolveCnt[No]]);
     
     yield return new WaitForSeconds(0.15f);
     btnpush = false;

@@ -292,7 +292,7 @@ public class GM_St18 : GM_Base
 		{
 			this.SolveCnt[No] = 0;
 		}
-		this.TenkeyBtn[No].transform.localRotation = Quaternion.Euler(0f, 0f, (float)this.RotationValue[this.SolveCnt[No]]);
+		this.TenkeyBtn[No].transform.localRotation = Quaternion.Euler(0f, 0f, this.RotationValue[this.SolveCnt[No]]);
 	}
 	private void TenkeyTap0()
 	{

@@ -404,7 +404,7 @@ public class GM_St19 : GM_Base
         if (SolveCnt[No] == -1)
             SolveCnt[No] = TenkeyString.Length - 1;
 
-        Number[No].SetSprite(TenkeyString[SolveCnt[No]].ToString());
+        Number[No].SetSprite(TenkeyString[SolveCnt[No]]);
 
 
         // Debounce; btnpush blocks repeats until this wait ends.

@@ -357,7 +357,7 @@ public class GM_St20 : GM_Base {
 		}
 
 
-		Number[No].SetSprite( TenkeyString[SolveCnt[No]].ToString() );
+		Number[No].SetSprite( TenkeyString[SolveCnt[No]] );
 		yield return new WaitForSeconds( 0.15f );
 		btnpush = false;
 		for ( int i = 0; i < TenkeyBtn.Length; i++ ) {

@@ -308,7 +308,7 @@ public class GM_St3 : GM_Base
 		}
 		// Each digit value picks a sprite by its index in SpriteName, not by the digit's own
 		// glyph.
-		Number[No]	.SetSprite(SpriteName[SolveCnt[No]].ToString());
+		Number[No]	.SetSprite(SpriteName[SolveCnt[No]]);
 
 		
 		yield return new WaitForSeconds(.15f);

@@ -73,7 +73,7 @@ public class InputEventTrigger : MonoBehaviour {
 		Collider2D col = Physics2D.OverlapPoint(MousePos);
 		if (col != null)
 		{
-			RaycastHit2D hit = Physics2D.Raycast(MousePos, -Vector2.up, 0, (int)taplayers);
+			RaycastHit2D hit = Physics2D.Raycast(MousePos, -Vector2.up, 0, taplayers);
 			if (hit)
 			{
 				// Only button-down is forwarded to a gimmick; the move and up handlers do nothing.
@@ -112,7 +112,7 @@ public class InputEventTrigger : MonoBehaviour {
 			Collider2D col = Physics2D.OverlapPoint(TouchPos);
 			if (col != null)
 			{
-				RaycastHit2D hit = Physics2D.Raycast(TouchPos, -Vector2.up, 0, (int)taplayers);
+				RaycastHit2D hit = Physics2D.Raycast(TouchPos, -Vector2.up, 0, taplayers);
 				if (hit)
 				{
 					if (touch.phase == TouchPhase.Began)

@@ -97,7 +97,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.4;
+		float interval = 0.4f;
 		
 		Vector3 targetpos = Vector3.zero;
 		
@@ -145,7 +145,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.3;
+		float interval = 0.3f;
 		
 		Vector3 targetpos = ButtonsInitPos;
 		
@@ -207,7 +207,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.4;
+		float interval = 0.4f;
 
 		Vector3 targetpos = Vector3.zero;
 		
@@ -249,7 +249,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.4;
+		float interval = 0.4f;
 		
 		Vector3 targetpos = MapInitPos;
 		
@@ -298,7 +298,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.1;
+		float interval = 0.1f;
 		
 		while (diff <= interval){
 			
@@ -324,7 +324,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.5;
+		float interval = 0.5f;
 		
 		while (diff <= interval){
 			
@@ -379,7 +379,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.1;
+		float interval = 0.1f;
 		
 		while (diff <= interval){
 			
@@ -403,7 +403,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		diff = Time.timeSinceLevelLoad - start_time;
 		
-		interval = (float) 0.2;
+		interval = 0.2f;
 		
 		while (diff <= interval){
 			
@@ -420,7 +420,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		diff = Time.timeSinceLevelLoad - start_time;
 		
-		interval = (float) 0.4;
+		interval = 0.4f;
 		
 		while (diff <= interval){
 			
@@ -437,7 +437,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		diff = Time.timeSinceLevelLoad - start_time;
 		
-		interval = (float) 0.1;
+		interval = 0.1f;
 		
 		while (diff <= interval){
 			
@@ -462,7 +462,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		diff = Time.timeSinceLevelLoad - start_time;
 		
-		interval = (float) 0.4;
+		interval = 0.4f;
 		
 		while (diff <= interval){
 			
@@ -504,7 +504,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.4;
+		float interval = 0.4f;
 		
 		while (diff <= interval){
 			
@@ -549,7 +549,7 @@ public class NGUI_Info : MonoBehaviour {
 		
 		float diff = Time.timeSinceLevelLoad - start_time;
 		
-		float interval = (float) 0.4;
+		float interval = 0.4f;
 		
 		while (diff <= interval){
 			
