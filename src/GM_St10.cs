@@ -214,7 +214,7 @@ public class GM_St10 : GM_Base
 		}
 		else
 		{
-			Singleton<NGUIManager>.Instance.TextDisp(262);
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
 		}
 	}
 
@@ -361,12 +361,12 @@ public class GM_St10 : GM_Base
 	private void DoorTap()
 	{
 		AudioController.Play("ドア開かない");
-		Singleton<NGUIManager>.Instance.TextDisp(266);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Door);
 	}
 
 	private void RockTap()
 	{
-		Singleton<NGUIManager>.Instance.TextDisp(205);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}
 
 	private void DiaryChange()

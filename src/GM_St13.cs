@@ -233,7 +233,7 @@ public class GM_St13 : GM_Base
             StartCoroutine( SokoShelfBoxTenkeyClear() );
         }
         else {
-            NGUIManager.Instance.TextDisp( 262 );
+            NGUIManager.Instance.TextDisp( (int)CSVData3.Conversation.TenkeyDifferent );
             // On failure btnpush is released so the player can keep turning dials after the hint
             // text.
             btnpush = false;
@@ -429,7 +429,7 @@ public class GM_St13 : GM_Base
 
     void RockTap()
     {
-        NGUIManager.Instance.TextDisp( 205 );
+        NGUIManager.Instance.TextDisp( (int)CSVData3.Conversation.Pise0044 );
     }
 
     public override void RagioTap()

@@ -331,7 +331,7 @@ public class GM_St14 : GM_Base {
         }
         else
         {
-            NGUIManager.Instance.TextDisp(262);
+            NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
             btnpush = false;
             SolveCnt = 0;
             for (int i = 0; i < SolveString.Length; i++)
@@ -439,7 +439,7 @@ public class GM_St14 : GM_Base {
     }
     void RockTap()
     {
-        NGUIManager.Instance.TextDisp(205);
+        NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
     }
     void DiaryChange()
     {

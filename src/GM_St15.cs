@@ -307,7 +307,7 @@ public class GM_St15 : GM_Base {
       AudioController.Play("正解");
       StartCoroutine( ToolBoxTenkeyClear() );
     } else {
-      Singleton<NGUIManager>.Instance.TextDisp(262);
+      Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
       // btnpush is released only on failure. On success it stays set, so the dials and OK stay
       // dead even after their colliders could be re-enabled.
       btnpush = false;
@@ -378,7 +378,7 @@ public class GM_St15 : GM_Base {
   
   
   private void RockTap() {
-    Singleton<NGUIManager>.Instance.TextDisp(205);
+    Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}
   
 	private void DiaryChange() {

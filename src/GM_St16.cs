@@ -708,7 +708,7 @@ public class GM_St16:GM_Base
 		}
 		else
 		{
-			NGUIManager.Instance.TextDisp(205);
+			NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 		}
 	}
 	//ここからブロックの移動処理 最後の処理

@@ -327,7 +327,7 @@ public class GM_St17 : GM_Base {
     }
     else
     {
-      Singleton<NGUIManager>.Instance.TextDisp(262);
+      Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
       // Clearing the flag on a wrong answer only; on success it stays set so no further keypad
       // taps are taken.
       btnpush = false;

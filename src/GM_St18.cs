@@ -271,7 +271,7 @@ public class GM_St18 : GM_Base
 		}
 		else
 		{
-			Singleton<NGUIManager>.Instance.TextDisp(262);
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
 			// Only a wrong code releases the guard, so the player can try again.
 			this.btnpush = false;
 			yield break;

@@ -357,7 +357,7 @@ public class GM_St19 : GM_Base
         else
         {//不正解
             AudioController.Play("不正解");
-            NGUIManager.Instance.TextDisp(262);
+            NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
             // Released only on failure, letting the player try again.
             btnpush = false;
         }

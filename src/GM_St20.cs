@@ -308,7 +308,7 @@ public class GM_St20 : GM_Base {
 			StartCoroutine( ManholeTenkeyClear() );
 		} else {
 			AudioController.Play( "不正解" );
-			NGUIManager.Instance.TextDisp( 262 );
+			NGUIManager.Instance.TextDisp( (int)CSVData3.Conversation.TenkeyDifferent );
 			btnpush = false;
 		}
 	}

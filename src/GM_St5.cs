@@ -411,18 +411,18 @@ public class GM_St5 : GM_Base
 		FenceAnime.GetComponent<Collider2D>().enabled = false;
 		FenceAnime.Play();
 
-		Singleton<NGUIManager>.Instance.TextDisp(109);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.ST2_Stage1GiftBoxTap);
 	}
 
 	void DoorTap()
 	{
 		AudioController.Play("ドア開かない");
-		Singleton<NGUIManager>.Instance.TextDisp(266);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Door);
 	}
 
 	void RockTap()
 	{
-		Singleton<NGUIManager>.Instance.TextDisp(205);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}
 
 	void DiaryChange()

@@ -211,7 +211,7 @@ public class GM_St6 : GM_Base {
 		}
 		else
 		{
-			Singleton<NGUIManager>.Instance.TextDisp(262);		//	不正解ダイアログ
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);		//	不正解ダイアログ
 			// A wrong code releases the lock so the player can keep adjusting digits.
 			btnpush = false;
 		}
@@ -354,18 +354,18 @@ public class GM_St6 : GM_Base {
 		// once.
 		FenceAnime.collider2D.enabled = false;
 		FenceAnime.Play();
-		Singleton<NGUIManager>.Instance.TextDisp(109);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.ST2_Stage1GiftBoxTap);
 	}
 
 	void DoorTap()
 	{
 		AudioController.Play("ドア開かない");
-		Singleton<NGUIManager>.Instance.TextDisp(266);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Door);
 	}
 
 	void RockTap()
 	{
-		Singleton<NGUIManager>.Instance.TextDisp(205);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}
 
 	void DiaryChange()

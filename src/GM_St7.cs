@@ -202,7 +202,7 @@ public class GM_St7 : GM_Base {
 			// disabled above stop any further taps.
 			yield break;
 		}else{
-			Singleton<NGUIManager>.Instance.TextDisp(262);
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
 		}
 		btnpush=false;
 	}//TenkeyClearCheck_E
@@ -321,16 +321,16 @@ public class GM_St7 : GM_Base {
 	public void FenceTap(){
 		FenceAnime.collider2D.enabled=false;
 		FenceAnime.Play();
-		Singleton<NGUIManager>.Instance.TextDisp(109);	
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.ST2_Stage1GiftBoxTap);	
 	}//FenceTap_E
 	
 	private void DoorTap(){
 		AudioController.Play("ドア開かない");
-		Singleton<NGUIManager>.Instance.TextDisp(266);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Door);
 	}//DoorTap_E
 	
 	private void RockTap(){
-		Singleton<NGUIManager>.Instance.TextDisp(205);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}//RockTap_E
 	
 	private void DiaryChange(){

@@ -264,18 +264,18 @@ public class GM_St8 : GM_Base  {
 			
 			MapBtn.collider2D.enabled = false;
 			
-			Singleton<NGUIManager>.Instance.TextDisp(109);
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.ST2_Stage1GiftBoxTap);
 		}
 
 	}
 	private void DoorTap(){
 		AudioController.Play("ドア開かない");
-		Singleton<NGUIManager>.Instance.TextDisp(266);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Door);
 	}
 
 	private void RockTap(){
 
-		Singleton<NGUIManager>.Instance.TextDisp(205);
+		Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
 	}
 
 
@@ -335,7 +335,7 @@ public class GM_St8 : GM_Base  {
 			StartCoroutine(ToolBoxTenkeyClear());
 		}else{
 			AudioController.Play("不正解");
-			Singleton<NGUIManager>.Instance.TextDisp(262);
+			Singleton<NGUIManager>.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
 			btnpush=false;
 			yield break;
 		}

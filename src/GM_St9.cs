@@ -245,7 +245,7 @@ public class GM_St9 : GM_Base {
         }
         else
         {
-            NGUIManager.Instance.TextDisp(262);
+            NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.TenkeyDifferent);
 			btnpush = false;
             
             SolveCnt = 0;
@@ -361,11 +361,11 @@ public class GM_St9 : GM_Base {
     private void DoorTap(){
         AudioController.Play("ドア開かない");
         
-		NGUIManager.Instance.TextDisp(266);
+		NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.Door);
     }
     
     private void RockTap(){
-        NGUIManager.Instance.TextDisp(205);
+        NGUIManager.Instance.TextDisp((int)CSVData3.Conversation.Pise0044);
     }
     
     private void DiaryChange(){
