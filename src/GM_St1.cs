@@ -136,8 +136,8 @@ public class GM_St1 : GM_Base
 			diff = Time.timeSinceLevelLoad - starttime;
 			// Brightens from grey 0.588 to full white; 0.588 matches the dimmed tint that text 4
 			// applies.
-			float alpha = Mathf.Lerp(0.588f, 1f, diff / interval);
-			BaseBg.color = new Color(alpha, alpha, alpha, 1f);
+			float brightness = Mathf.Lerp(0.588f, 1f, diff / interval);
+			BaseBg.color = new Color(brightness, brightness, brightness, 1f);
 			yield return null;
 		}
 		St1BG[0].collider2D.enabled = false;

@@ -224,16 +224,16 @@ public class GM_St10 : GM_Base
 		{
 			// Tilt of about 0.3 or less either way counts as zero, so the device must lean clearly
 			// before the dial turns.
-			Vector3 vector = Input.acceleration;
+			Vector3 acceleration = Input.acceleration;
 			Vector3 localEulerAngles = YellowObj[1].transform.localEulerAngles;
-			float num = vector.x;
-			if (vector.x < 0.3f && vector.x > -0.3f)
+			float tilt = acceleration.x;
+			if (acceleration.x < 0.3f && acceleration.x > -0.3f)
 			{
-				num = 0f;
+				tilt = 0f;
 			}
 			// Adds the raw tilt value as degrees per frame, so turning speed depends on frame
 			// rate; a tilt of 0.5 turns the dial 30 degrees per second at 60 fps.
-			localEulerAngles.z += num;
+			localEulerAngles.z += tilt;
 			YellowObj[1].transform.localEulerAngles = localEulerAngles;
 			// localEulerAngles reports an angle from 0 to 360, so the dial counts as solved only
 			// while it rests between 220 and 230 degrees. Turning it out of that range clears the
@@ -273,22 +273,22 @@ public class GM_St10 : GM_Base
 
 	private void DirtTap()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool wetSheetSelected = false;
+		bool drySheetSelected = false;
 		// Checks which item is selected: the wet sheet (02) cleans the dirt, and the dry sheet
 		// (01) only gives a hint. If neither is selected, a default line is shown.
 		for (int i = 0; i < toolT.ItemBox.Length; i++)
 		{
 			if (toolT.ItemPushFlg[i] && toolT.SpriteName[i] == "item_sheet_02_s")
 			{
-				flag = true;
+				wetSheetSelected = true;
 			}
 			if (toolT.ItemPushFlg[i] && toolT.SpriteName[i] == "item_sheet_01_s")
 			{
-				flag2 = true;
+				drySheetSelected = true;
 			}
 		}
-		if (flag)
+		if (wetSheetSelected)
 		{
 			AudioController.Play("ボタン");
 			DirtObj.collider2D.enabled = false;
@@ -296,11 +296,11 @@ public class GM_St10 : GM_Base
 			SheetObj[1].enabled = true;
 			StartCoroutine(DirtFadeAnime());
 		}
-		if (flag2)
+		if (drySheetSelected)
 		{
 			Singleton<NGUIManager>.Instance.TextDisp(264);
 		}
-		if (!flag && !flag2)
+		if (!wetSheetSelected && !drySheetSelected)
 		{
 			Singleton<NGUIManager>.Instance.TextDisp(136);
 		}
@@ -308,17 +308,17 @@ public class GM_St10 : GM_Base
 
 	private void WaterUpTap()
 	{
-		bool flag = false;
+		bool drySheetSelected = false;
 		for (int i = 0; i < toolT.ItemBox.Length; i++)
 		{
 			if (toolT.ItemPushFlg[i] && toolT.SpriteName[i] == "item_sheet_01_s")
 			{
-				flag = true;
+				drySheetSelected = true;
 			}
 		}
 		// Swaps the dry sheet for the wet one; the water source's collider is turned off, so this
 		// happens only once.
-		if (flag)
+		if (drySheetSelected)
 		{
 			WaterUpObj.collider2D.enabled = false;
 			Singleton<NGUIManager>.Instance.ItemDelete("item_sheet_01_s");

@@ -184,25 +184,25 @@ public class GM_St11 : GM_Base {
 		
 		
 		bool GetFlg = false;
-		string SceName = string.Empty;
+		string ItemName = string.Empty;
 		
 		for(int i=0; i<toolT.ItemBox.Length; i++) {
 			if(toolT.ItemPushFlg[i]){
 				if(toolT.SpriteName[i] == "item_lens_01_s" || toolT.SpriteName[i] == "item_mirror_s"){
 					GetFlg = true; 
-					SceName = toolT.SpriteName[i];
+					ItemName = toolT.SpriteName[i];
 				} 
 				
 			}
 		}
 		
 		if(GetFlg){
-			Singleton<NGUIManager>.Instance.ItemDelete(SceName);
-			if(SceName == "item_lens_01_s"){
+			Singleton<NGUIManager>.Instance.ItemDelete(ItemName);
+			if(ItemName == "item_lens_01_s"){
 				LensObj[2].SetActive(true);
 				Singleton<NGUIManager>.Instance.TextDisp(145);
 			}
-			if(SceName == "item_mirror_s"){
+			if(ItemName == "item_mirror_s"){
 				MirrorObj[2].SetActive(true);
 				Singleton<NGUIManager>.Instance.TextDisp(146);
 			}

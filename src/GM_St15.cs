@@ -143,29 +143,29 @@ public class GM_St15 : GM_Base {
 	}
 
   private void BoardNailTap(int No) {
-    string NailName = string.Empty;
+    string DriverName = string.Empty;
     // Nails 1 and 2 need the minus driver, and nails 0 and 3 need the plus driver. The driver only
     // counts if it is the currently selected item (ItemPushFlg).
-    if( No == 1 || No == 2 ) { NailName = "item_driver_minus_s"; }
-    else                     { NailName = "item_driver_plus_s";  }
+    if( No == 1 || No == 2 ) { DriverName = "item_driver_minus_s"; }
+    else                     { DriverName = "item_driver_plus_s";  }
 
-    bool NailFlg = false;
+    bool RightDriverFlg = false;
     for( int i=0; i<toolT.ItemBox.Length; i++ ) {
-      if( toolT.ItemPushFlg[i] && toolT.SpriteName[i] == NailName ) { NailFlg = true; }
+      if( toolT.ItemPushFlg[i] && toolT.SpriteName[i] == DriverName ) { RightDriverFlg = true; }
 		}
     
-    bool MFlg = false;
-    if( NailFlg ) {
+    bool WrongDriverFlg = false;
+    if( RightDriverFlg ) {
       BoardNailObj[No].SetActive(false);
       GBoardNailObj[No].SetActive(false);
       TextForcingClose();
 		} else {
-      if( No == 1 || No == 2 ) { NailName = "item_driver_plus_s";  }
-      else                     { NailName = "item_driver_minus_s"; }
+      if( No == 1 || No == 2 ) { DriverName = "item_driver_plus_s";  }
+      else                     { DriverName = "item_driver_minus_s"; }
       for( int i=0; i<toolT.ItemBox.Length; i++ ) {
-        if( toolT.ItemPushFlg[i] && toolT.SpriteName[i] == NailName ) { MFlg = true; }
+        if( toolT.ItemPushFlg[i] && toolT.SpriteName[i] == DriverName ) { WrongDriverFlg = true; }
       }
-      if( MFlg ) { Singleton<NGUIManager>.Instance.TextDisp(193); }
+      if( WrongDriverFlg ) { Singleton<NGUIManager>.Instance.TextDisp(193); }
       else       { Singleton<NGUIManager>.Instance.TextDisp(186); }
 		}
 

@@ -156,8 +156,8 @@ public class GM_St17 : GM_Base {
     gimmic_group.GetGimmicEvent("RagioBtn8").DownEvent = RagioTap8;
     gimmic_group.GetGimmicEvent("RagioBtn9").DownEvent = RagioTap9;
     //レバーのフラグ
-    var temp = PlayerPrefs.GetString("leverflg", string.Empty);
-    if (temp == "true")
+    var SavedLeverFlg = PlayerPrefs.GetString("leverflg", string.Empty);
+    if (SavedLeverFlg == "true")
     {
       leverflg = true;
 
@@ -170,7 +170,7 @@ public class GM_St17 : GM_Base {
       RadioMicLamp[0].SetActive(true);
     }
 
-    if (temp == "false")
+    if (SavedLeverFlg == "false")
     {
       leverflg = false;
 
@@ -240,14 +240,14 @@ public class GM_St17 : GM_Base {
     {
       // Text 213 is only shown after the part is restored, so the lever and dials are saved just
       // before leaving the stage, and the next Start reads them back.
-      var btemp = "true";
+      var NowLeverFlg = "true";
 
       if (!leverflg)
       {
-        btemp = "false";
+        NowLeverFlg = "false";
       }
       // Stored as the strings "true" and "false" because Start compares against exactly these.
-      PlayerPrefs.SetString("leverflg", btemp);
+      PlayerPrefs.SetString("leverflg", NowLeverFlg);
       for (var x = 0; x < RadioSolveCnt.Length; x++)
       {
         PlayerPrefs.SetInt("RadioSolveCnt_" + x, RadioSolveCnt[x]);
@@ -346,7 +346,7 @@ public class GM_St17 : GM_Base {
   }
 
   //テンキー触った時に共通処理
-  private IEnumerator TenkeyTap(int No,string Place)
+  private IEnumerator TenkeyTap(int No,string Digit)
   {
     // Taps during the 0.15 s lockout are dropped, so one tap stores one digit.
     if(!btnpush) btnpush = true;
@@ -357,7 +357,7 @@ public class GM_St17 : GM_Base {
     TextForcingClose();
     
     //答えの配列最大数以下の時のみ処理する
-    if(SolveCnt < SolveString.Length) SolveString[SolveCnt] = Place;
+    if(SolveCnt < SolveString.Length) SolveString[SolveCnt] = Digit;
     //答えの配列最大数以上になった時
     SolveCnt += 1;
     // The fifth tap only rolls the count past the array, so entry clears and starts over; the code

@@ -118,8 +118,8 @@ public class GM_St18 : GM_Base
 		this.gimmic_group.GetGimmicEvent("RagioBtn9").DownEvent = new Action(this.RagioTap9);
 		// Lever state saved on the last clear. When no value is stored, neither branch runs, and
 		// the scene keeps its own setup with leverflg at its default of true.
-		string @string = PlayerPrefs.GetString("leverflg", string.Empty);
-		if (@string == "true")
+		string SavedLeverFlg = PlayerPrefs.GetString("leverflg", string.Empty);
+		if (SavedLeverFlg == "true")
 		{
 			this.leverflg = true;
 			this.LeverObj[0].SetActive(false);
@@ -130,7 +130,7 @@ public class GM_St18 : GM_Base
 			this.RadioDisplayObj[1].SetActive(false);
 			this.RadioMicLamp[0].SetActive(true);
 		}
-		if (@string == "false")
+		if (SavedLeverFlg == "false")
 		{
 			this.leverflg = false;
 			this.LeverObj[0].SetActive(true);
@@ -179,16 +179,16 @@ public class GM_St18 : GM_Base
 		// for the next load before the clear fade starts.
 		if (TextNo == 217)
 		{
-			string value;
+			string NowLeverFlg;
 			if (this.leverflg)
 			{
-				value = "true";
+				NowLeverFlg = "true";
 			}
 			else
 			{
-				value = "false";
+				NowLeverFlg = "false";
 			}
-			PlayerPrefs.SetString("leverflg", value);
+			PlayerPrefs.SetString("leverflg", NowLeverFlg);
 			// One key per digit, "RadioSolveCnt_0" to "RadioSolveCnt_4", the same keys that Start
 			// reads.
 			for (int i = 0; i < this.RadioSolveCnt.Length; i++)
@@ -319,16 +319,16 @@ public class GM_St18 : GM_Base
 	/// </summary>
 	private void BagCloseTap()
 	{
-		bool flag = false;
+		bool keySelected = false;
 		for (int i = 0; i < this.toolT.ItemBox.Length; i++)
 		{
 			if (this.toolT.ItemPushFlg[i] && this.toolT.SpriteName[i] == "item_key_01_s")
 			{
-				flag = true;
+				keySelected = true;
 				break;
 			}
 		}
-		if (flag)
+		if (keySelected)
 		{
 			AudioController.Play("鍵");
 			this.BagObj[0].SetActive(false);

@@ -128,10 +128,10 @@ public class GM_St19 : GM_Base
         gimmic_group.GetGimmicEvent("RagioBtn8").DownEvent = RagioTap8;
         gimmic_group.GetGimmicEvent("RagioBtn9").DownEvent = RagioTap9;
         //初期値再現
-        string login_ok_result = PlayerPrefs.GetString("leverflg", string.Empty);
+        string SavedLeverFlg = PlayerPrefs.GetString("leverflg", string.Empty);
         // Only the exact strings written at text 224 restore a state; with no saved key the scene
         // keeps the lever objects as placed, while leverflg stays at its field default of true.
-        if (login_ok_result == "true")
+        if (SavedLeverFlg == "true")
             {
                 leverflg = true;
                 LeverObj[0].SetActive(false);
@@ -142,7 +142,7 @@ public class GM_St19 : GM_Base
                 RadioDisplayObj[1].SetActive(false);
                 RadioMicLamp[0].SetActive(true);
             }
-            else if (login_ok_result == "false")
+            else if (SavedLeverFlg == "false")
             {
                 leverflg = false;
                 LeverObj[0].SetActive(true);
@@ -197,8 +197,8 @@ public class GM_St19 : GM_Base
         {
             // Written before ClearFead starts so the values persist even if the scene changes
             // mid-fade.
-            string mystring =leverflg ? "true" : "false";
-            PlayerPrefs.SetString("leverflg", mystring);
+            string NowLeverFlg =leverflg ? "true" : "false";
+            PlayerPrefs.SetString("leverflg", NowLeverFlg);
             for (int i = 0; i < RadioSolveCnt.Length; i++)
             {
                 PlayerPrefs.SetInt("RadioSolveCnt_" + i.ToString(), RadioSolveCnt[i]);

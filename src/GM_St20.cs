@@ -152,8 +152,8 @@ public class GM_St20 : GM_Base {
 		gimmic_group.GetGimmicEvent( "Mic" ).DownEvent = MicTap;
 
 		//レバー状態
-		string s = PlayerPrefs.GetString( "leverflg", string.Empty );
-		if ( s == "true" ) {
+		string SavedLeverFlg = PlayerPrefs.GetString( "leverflg", string.Empty );
+		if ( SavedLeverFlg == "true" ) {
 			leverflg = true;
 			LeverObj[0].SetActive( false );
 			LeverObj[1].SetActive( true );
@@ -164,7 +164,7 @@ public class GM_St20 : GM_Base {
 			RadioMicLamp[0].SetActive( true );
 		}
 
-		if ( s == "false" ) {
+		if ( SavedLeverFlg == "false" ) {
 			leverflg = false;
 			LeverObj[0].SetActive( true );
 			LeverObj[1].SetActive( false );

@@ -233,8 +233,8 @@ public class GM_St8 : GM_Base  {
 			diff = Time.timeSinceLevelLoad - starttime;	
 			// The ground brightens from 0.588 grey to full white over 1 second while alpha stays
 			// at 1. At diff 0.5 the level is about 0.794.
-			float alpha = Mathf.Lerp (0.588f, 1f, diff / interval);
-			BaseBg.color = new Color(alpha,alpha,alpha,1);
+			float brightness = Mathf.Lerp (0.588f, 1f, diff / interval);
+			BaseBg.color = new Color(brightness,brightness,brightness,1);
 
 			yield return null;
 		}
@@ -245,15 +245,15 @@ public class GM_St8 : GM_Base  {
 		// This collider is turned off before the item check, on both the success path and the fail
 		// path.
 		FenceAnime.collider2D.enabled = false;
-		bool spriteNailCheck = false;
+		bool spritePlierCheck = false;
 		for (int a=0; a<toolT.ItemBox.Length;a++){
 			if (toolT.ItemPushFlg[a]){
-				if (toolT.SpriteName[a]=="item_plier_s")spriteNailCheck = true;
+				if (toolT.SpriteName[a]=="item_plier_s")spritePlierCheck = true;
 			}
 		}
 		// Both conditions are needed: the nail must already be set, and the joined plier must be
 		// the selected item.
-		if (PlierClearFlg && spriteNailCheck){
+		if (PlierClearFlg && spritePlierCheck){
 			AudioController.Play("金具");
 			StartCoroutine( FanceFade());
 		}else {

@@ -257,9 +257,9 @@ public class GameManager : MonoBehaviour
         while (diff <= interval)
         {
             diff = Time.timeSinceLevelLoad - starttime;
-            float value = Mathf.Lerp(1.0f, 1.02f, diff / interval);
+            float scale = Mathf.Lerp(1.0f, 1.02f, diff / interval);
 
-            toilet_code.transform.localScale = new Vector3(value, value, 1.0f);
+            toilet_code.transform.localScale = new Vector3(scale, scale, 1.0f);
 
             yield return null;
         }
@@ -270,9 +270,9 @@ public class GameManager : MonoBehaviour
         while (diff <= interval)
         {
             diff = Time.timeSinceLevelLoad - starttime;
-            float value = Mathf.Lerp(1.02f, 1.0f, diff / interval);
+            float scale = Mathf.Lerp(1.02f, 1.0f, diff / interval);
 
-            toilet_code.transform.localScale = new Vector3(value, value, 1.0f);
+            toilet_code.transform.localScale = new Vector3(scale, scale, 1.0f);
 
             yield return null;
         }

@@ -29,8 +29,8 @@ public class GimmicEventBase : MonoBehaviour {
     // Touch ( Event Save )
     public virtual void ButtonDown()
     {
-        ButtonTweenScale x = gameObject.GetComponent<ButtonTweenScale>();
-        if (null != x) x.StarUp();
+        ButtonTweenScale tween = gameObject.GetComponent<ButtonTweenScale>();
+        if (null != tween) tween.StarUp();
 
         if( null != DownEvent )
         {

@@ -23,8 +23,8 @@ public class GimmicItemGroup : MonoBehaviour
 		//伝播する前に引数を積み込ませる事を目的にAwakeで走査.
 		foreach (Transform t in transform.Cast<Transform>().OrderBy(t => t.name))
 		{
-			var re = t.GetComponent<ObjGroup>();
-			if (re != null && !obj_group.Contains(re)) obj_group.Add(re);
+			var group = t.GetComponent<ObjGroup>();
+			if (group != null && !obj_group.Contains(group)) obj_group.Add(group);
 			
 			foreach (Transform inside in t.Cast<Transform>().OrderBy(c => c.name)){
 				var insideObj = inside.GetComponent<ObjGroup>();

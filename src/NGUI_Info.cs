@@ -53,9 +53,9 @@ public class NGUI_Info : MonoBehaviour {
 		
 		if (modeval.IndexOf(",") >= 0){
 		
-			string[] random_rate = modeval.Split(","[0]);
+			string[] modes = modeval.Split(","[0]);
 			
-			interstitialmode_ = random_rate[1];
+			interstitialmode_ = modes[1];
 
 		}
 	}

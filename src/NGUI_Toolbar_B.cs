@@ -80,36 +80,36 @@ public class NGUI_Toolbar_B : MonoBehaviour {
 	public void StageArrow(string vectol)
 	{
 		int prevstage = StageState;
-		int checknum = 0;
+		int nextstage = 0;
 		if(vectol == "RightBtn")
 		{
 			if(prevstage == 0)
-				checknum = 1;
+				nextstage = 1;
 			if(prevstage == 1)
-				checknum = 2;
+				nextstage = 2;
 			if(prevstage == 3)
-				checknum = 4;
+				nextstage = 4;
 		}
 		if(vectol == "LeftBtn")
 		{
 			if(prevstage == 1)
-				checknum = 0;
+				nextstage = 0;
 			if(prevstage == 2)
-				checknum = 1;
+				nextstage = 1;
 			if(prevstage == 4)
-				checknum = 3;
+				nextstage = 3;
 		}
 		// "GoBtnN" jumps straight to stage N with a fade, e.g. "GoBtn7" gives 7. Arrows only link
 		// 0-1-2 and 3-4.
 		if(vectol.Length >= 5 && vectol.Substring(0,5) == "GoBtn")
 		{
-			checknum = int.Parse(vectol.Substring(5));
-			StageState = checknum;
+			nextstage = int.Parse(vectol.Substring(5));
+			StageState = nextstage;
 			StartCoroutine( FeadIn(prevstage) );
 			return;
 		}
-		// An arrow with no neighbour leaves checknum at 0, so it moves to stage 0.
-		StageState = checknum;
+		// An arrow with no neighbour leaves nextstage at 0, so it moves to stage 0.
+		StageState = nextstage;
 		StageMove(prevstage);
 	}
 

@@ -13,9 +13,9 @@ public class ObjGroup : MonoBehaviour {
 	void Awake(){
 		// Only two levels deep; deeper events are not collected.
 		var level1child = this.transform.Cast<Transform>().OrderBy(t=>t.name);
-		foreach(var hoge in level1child)
+		foreach(var child in level1child)
 		{
-			var evtbase = hoge.GetComponent<GimmicEventBase>();
+			var evtbase = child.GetComponent<GimmicEventBase>();
 			if(evtbase != null)
 			{
 				if(!gimmic_group.Contains(evtbase))
@@ -24,11 +24,11 @@ public class ObjGroup : MonoBehaviour {
 				}
 			}
 
-			var layer2childs = hoge.Cast<Transform>().OrderBy(t=>t.name);
+			var layer2childs = child.Cast<Transform>().OrderBy(t=>t.name);
 		
-			foreach(var hoge2 in layer2childs)
+			foreach(var grandchild in layer2childs)
 			{
-				evtbase = hoge2.GetComponent<GimmicEventBase>();				
+				evtbase = grandchild.GetComponent<GimmicEventBase>();				
 				if(evtbase != null)
 				{
 					if(!gimmic_group.Contains(evtbase))

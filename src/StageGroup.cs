@@ -13,9 +13,9 @@ public class StageGroup : MonoBehaviour {
 
 	void Awake(){
 		var level1child = this.transform.Cast<Transform>().OrderBy(t=>t.name);
-		foreach(var hoge in level1child)
+		foreach(var child in level1child)
 		{
-			var obj = hoge.GetComponent<ObjGroup>();
+			var obj = child.GetComponent<ObjGroup>();
 			
 			if(obj != null)
 			{
@@ -25,10 +25,10 @@ public class StageGroup : MonoBehaviour {
 				}
 			}
 
-			var layer2childs = hoge.Cast<Transform>().OrderBy(t=>t.name);
-			foreach(var hoge2 in layer2childs)
+			var layer2childs = child.Cast<Transform>().OrderBy(t=>t.name);
+			foreach(var grandchild in layer2childs)
 			{
-				obj = hoge2.GetComponent<ObjGroup>();
+				obj = grandchild.GetComponent<ObjGroup>();
 				if(obj != null)
 				{
 					if(!obj_group.Contains(obj))

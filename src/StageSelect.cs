@@ -66,9 +66,9 @@ public class StageSelect : MonoBehaviour {
         // value with no comma leaves both empty.
         if (interstitialmode.IndexOf(",") >= 0)
         {
-            string[] ansarr = interstitialmode.Split(',');
-            interstitialmode_ = ansarr[0];
-            interstitialmode_2 = ansarr[1];
+            string[] modes = interstitialmode.Split(',');
+            interstitialmode_ = modes[0];
+            interstitialmode_2 = modes[1];
         }
     }
 
@@ -176,8 +176,8 @@ public class StageSelect : MonoBehaviour {
 
                 SelectNames[No].stlabel[Cnt].transform.localPosition = pos;
 
-                Color colorname = SelectNames[No].stlabel[Cnt].color;
-                SelectNames[No].stlabel[Cnt].color = new Color(colorname.r, colorname.g,colorname.b,alpha);
+                Color labelColor = SelectNames[No].stlabel[Cnt].color;
+                SelectNames[No].stlabel[Cnt].color = new Color(labelColor.r, labelColor.g,labelColor.b,alpha);
                 yield return 0;
             }
             starttime = Time.timeSinceLevelLoad;
@@ -247,8 +247,8 @@ public class StageSelect : MonoBehaviour {
             for (int Cnt = 0; Cnt < SelectNames[No].stlabel.Length; Cnt++) {
                 defalutpos[Cnt] = SelectNames[No].stlabel[Cnt].transform.localPosition;
                 defalutpos[Cnt].x = Mathf.Lerp(50, 0, diff / inserval);
-                Color colorname = SelectNames[No].stlabel[Cnt].color;
-                SelectNames[No].stlabel[Cnt].color = new Color(colorname.r, colorname.g, colorname.b, alpha);
+                Color labelColor = SelectNames[No].stlabel[Cnt].color;
+                SelectNames[No].stlabel[Cnt].color = new Color(labelColor.r, labelColor.g, labelColor.b, alpha);
                 SelectNames[No].stlabel[Cnt].transform.localPosition = defalutpos[Cnt];
                 SelectNames[No].stbtn[Cnt].fillAmount = fill;
                 yield return 0;
