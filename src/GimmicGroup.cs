@@ -191,14 +191,13 @@ public class GimmicGroup : MonoBehaviour
 	{
 		// Returns the first event with a matching name, searching groups in the order Awake
 		// collected them; returns null if none matches.
-		var list = obj_group;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < obj_group.Count; i++)
 		{
-			for (int j = 0; j < list[i].eventlist.Count; j++)
+			for (int j = 0; j < obj_group[i].eventlist.Count; j++)
 			{	//名前が一致した場合はリターン.
-				if (list[i].eventlist[j].name == name)
+				if (obj_group[i].eventlist[j].name == name)
 				{
-					return list[i].eventlist[j];
+					return obj_group[i].eventlist[j];
 				}
 			}
 		}
