@@ -339,8 +339,8 @@ public class GM_St15 : GM_Base {
     if( Place == "T" ) { SolveCnt[No]++; }
     if( Place == "B" ) { SolveCnt[No]--; }
     // The dial wraps in both directions across the 12 kana: after "ろ" (index 11) comes "え" (index
-    // 0), and going down from index 0 gives index 11. These checks must follow the ++/-- on line
-    // 303 or 304, so SolveCnt stays within 0..11 before it is used to index TenkeyString.
+    // 0), and going down from index 0 gives index 11. These checks must follow the ++/-- just
+    // above, so SolveCnt stays within 0..11 before it is used to index TenkeyString.
     if( SolveCnt[No] == TenkeyString.Length ) { SolveCnt[No] = 0; }
 		if( SolveCnt[No] == -1 ) { SolveCnt[No] = TenkeyString.Length-1; }
 		Number[No].SetSprite(TenkeyString[SolveCnt[No]]);
